@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace WelneVio.Models.Common
+{
+    [DataContract]
+    internal class WelneVioProperties
+    {
+        [DataMember]
+        public string SdkVersion { get; set; }
+    }
+}

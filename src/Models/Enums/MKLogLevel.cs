@@ -1,0 +1,14 @@
+namespace WelneVio.Models.Enums
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    internal enum MKLogLevel
+    {
+        Trace,
+        Info,
+        Debug,
+        Error,
+        Critical
+    }
+}

@@ -1,0 +1,14 @@
+namespace WelneVio.Models.Enums
+{
+    using System.Runtime.Serialization;
+
+    [DataContract]
+    internal enum SessionEventType
+    {
+        LifeCycle,
+        Navigation,
+        Content,
+        Commerce,
+        Custom
+    }
+}

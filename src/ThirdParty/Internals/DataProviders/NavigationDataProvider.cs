@@ -1,0 +1,7 @@
+namespace WelneVio.Internals.DataProviders
+{
+    internal interface INavigationDataFactory
+    {
+        string GetCurrentPageName();
+    }
+}

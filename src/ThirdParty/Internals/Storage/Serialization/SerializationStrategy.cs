@@ -1,0 +1,7 @@
+namespace WelneVio.Internals.Storage.Serialization
+{
+    internal enum SerializationStrategy
+    {
+        Json,
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace WelneVio.Internals
+{
+    /// <summary>
+    /// Provides two alternative ways of "promises"
+    /// </summary>
+    internal static class EnumerableHelper
+    {
+        /// <summary>
+        /// Async/await implementation for resolving a collection
+        /// </summary>
+        public static async Task AsAwaitable<T>(this IEnumerable<T> collection, Action<T> invoker)
+        {
+            // ToList prevents modified closure bug
+            var collectionItems = collection as List<T> ?? collection.ToList();
+            await Task.Run(() =>
+            {
+                foreach (var item in collectionItems) { invoker(item); }
+            });
+        }
+
+        /// <summary>
+        /// Task.Run implementation for resolving a collection
+        /// </summary>
+        public static Task AsParallelTasks<T>(this IEnumerable<T> collection, Action<T> invoker)
+        {
+            // ToList prevents modified closure bug
+            var collectionItems = collection as List<T> ?? collection.ToList();
+
+            var t = Task.Run(() =>
+            {
+                foreach (var item in collectionItems) { invoker(item); }
+            });
+
+            return t;
+        }
+    }
+}
