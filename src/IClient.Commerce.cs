@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using WelneVio.Clients;
 
-namespace WelneVio.Clients
+namespace WelneVio
 {
     partial interface IClient
     {

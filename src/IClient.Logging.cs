@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using WelneVio.Internals;
 
-namespace WelneVio.Clients
+namespace WelneVio
 {
     partial interface IClient
     {

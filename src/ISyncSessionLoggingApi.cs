@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 
 namespace WelneVio.Clients
 {
-    public partial interface IAsyncSessionApi
+    internal partial interface IAsyncSessionApi
     {
         #region Logging members
 

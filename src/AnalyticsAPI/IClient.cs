@@ -7,7 +7,7 @@ namespace WelneVio
     /// for logging, page visit analysis (sessions), and error
     /// handling.
     /// </summary>
-    internal interface IClient : ILoggingApi, ISessionApi, ICommerceApi
+    internal partial interface IClient : ILoggingApi, ISessionApi, ICommerceApi
     {           
         void ChangeOptOutPreferences(bool optOut);
 

@@ -5,7 +5,6 @@ namespace WelneVio.Clients
     using global::Windows.Foundation.Collections;
     
     using Internals;
-    using Models.Entities;
 
     using WelneVio.Models.Enums;
     
@@ -50,10 +49,10 @@ namespace WelneVio.Clients
         Task FatalAsync(string message, PropertySet state);
         Task FatalAsync(string message, System.Exception exception, PropertySet state);
 
-        Task LogAsync(Log log);
+        Task LogAsync(MKLog log);
     }
 
-    internal interface IAsyncSessionApi
+    internal partial interface IAsyncSessionApi
     {
         Task AppStartAsync();
         Task AppSuspendAsync();
@@ -62,7 +61,7 @@ namespace WelneVio.Clients
 
         Task EnterPageAsync(string page);
         Task ExitPageAsync(string page);
-        Task OrientationChangedAsync(string page, PageOrientation orientation);
+        Task OrientationChangedAsync(string page, DeviceOrientation orientation);
 
         Task SessionEventAsync(string eventName);
         Task SessionEventAsync(string eventName, IDictionary<string, string> parameters);

@@ -11,6 +11,7 @@ namespace WelneVio.Models
     [KnownType(typeof(NewLogMessage))]
     [KnownType(typeof(NewCommercialTransaction))]
     [KnownType(typeof(NewSessionEvent))]
+    [KnownType(typeof(NewOptOut))]
     internal class SerializableModel
     {
 
@@ -41,7 +42,7 @@ namespace WelneVio.Models
         public NetworkConnectivity Connection { get; set; }
 
         [DataMember]
-        public DisplayOrientation Orientation { get; set; }
+        public DeviceOrientation Orientation { get; set; }
 
         [DataMember]
         public UserProperties User { get; set; }

@@ -32,7 +32,7 @@ namespace WelneVio.Models
         public NetworkConnectivity Connection { get; set; }
 
         [DataMember]
-        public DisplayOrientation Orientation { get; set; }
+        public DeviceOrientation Orientation { get; set; }
 
         [DataMember]
         public UserProperties User { get; set; }

@@ -31,43 +31,13 @@ namespace WelneVio.Clients.Composite
 
         internal IList<string> ApiKeys;
 
-        internal IList<InstanceClient> ReportingStreams;
+        internal List<InstanceClient> ReportingStreams;
 
 
         #endregion
 
         #region Public members
 
-        public async void InAppPurchaseComplete(InAppPurchase purchase)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.InAppPurchaseComplete(purchase);
-            }
-        }
-
-        public async void TrialConversionComplete(TrialConversion purchase)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.TrialConversionComplete(purchase);
-            }
-        }
-
-
-        public async Task InAppPurchaseCompleteAsync(InAppPurchase purchase)
-        {
-            var tasks = ReportingStreams.Select(s => s.InAppPurchaseCompleteAsync(purchase)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("InAppPurchaseCompleteAsync", aggEx);
-        }
-
-        public async Task TrialConversionCompleteAsync(TrialConversion purchase)
-        {
-            var tasks = ReportingStreams.Select(s => s.TrialConversionCompleteAsync(purchase)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("TrialConversionCompleteAsync", aggEx);
-        }
 
         #endregion
 
@@ -120,24 +90,27 @@ namespace WelneVio.Clients.Composite
                 LoggingManager.Instance.LogError(String.Format("Aggregate exception for {0}", methodName), ex.Flatten());
             }
         }
+
+        internal void HandleGenericException(string methodName, Exception ex)
+        {
+            LoggingManager.Instance.LogError(String.Format("Exception for {0}", methodName), ex);
+        }
+
+        /// <summary>
+        /// When true, the log entries this client builds leave out exception stack traces.
+        /// </summary>
+        internal bool IsSanitized { get; set; }
+
+        /// <summary>
+        /// The asynchronous side of this client, which the synchronous members forward to.
+        /// </summary>
+        internal IAsyncClient Client
+        {
+            get { return this; }
+        }
         #endregion
 
         #region ISessionApi
-
-        public async void ChangeOptOutPreferences(bool optOut)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.ChangeOptOutPreferences(optOut);
-            }
-        }
-
-        public async Task ChangeOptOutPreferencesAsync(bool optOut)
-        {
-            var tasks = ReportingStreams.Select(s => s.ChangeOptOutPreferencesAsync(optOut)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ChangeOptOutPreferencesAsync", aggEx);
-        }
 
         #endregion
 
@@ -159,35 +132,6 @@ namespace WelneVio.Clients.Composite
             }
         }
 
-        public async void ReportLastChanceExceptions()
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.ReportLastChanceExceptions();
-            }
-        }
-
-        /// <summary>
-        /// Reads the last unhandled exception that was logged and delivers it to WelneVio for analysis.
-        /// This method has no effect if the previous unhandled exception has already been delivered.
-        /// </summary>
-        public async Task ReportLastChanceExceptionsAsync()
-        {
-            var tasks = ReportingStreams.Select(s => s.ReportLastChanceExceptionsAsync()).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ReportLastChanceExceptionsAsync", aggEx);
-        }
-
-        /// <summary>
-        /// Saves a snapshot of the last unhandled exception that occured in the user's app
-        /// </summary>
-        public async Task SaveLastChanceExceptionAsync(LastChanceExceptionRecord lastChanceException)
-        {
-            var tasks = ReportingStreams.Select(s => s.SaveLastChanceExceptionAsync(lastChanceException)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("SaveLastChanceExceptionAsync", aggEx);
-        }
-
         #endregion
 
         #region ILoggingApi
@@ -205,14 +149,6 @@ namespace WelneVio.Clients.Composite
             }
         }
 
-        public async void Trace(string message, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Trace(message, state);
-            }
-        }
-
         public async void Trace(string message, Exception exception)
         {
             foreach (var stream in ReportingStreams)
@@ -227,34 +163,6 @@ namespace WelneVio.Clients.Composite
             {
                 stream.Trace(message, exception, state);
             }
-        }
-
-        public async Task TraceAsync(string message)
-        {
-            var tasks = ReportingStreams.Select(s => s.TraceAsync(message)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("TraceAsync", aggEx);
-        }
-
-        public async Task TraceAsync(string message, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.TraceAsync(message, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("TraceAsync", aggEx);
-        }
-
-        public async Task TraceAsync(string message, Exception exception)
-        {
-            var tasks = ReportingStreams.Select(s => s.TraceAsync(message, exception)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("TraceAsync", aggEx);
-        }
-
-        public async Task TraceAsync(string message, Exception exception, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.TraceAsync(message, exception, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("TraceAsync", aggEx);
         }
 
         #endregion
@@ -293,161 +201,13 @@ namespace WelneVio.Clients.Composite
             }
         }
 
-        public async Task InfoAsync(string message)
-        {
-            var tasks = ReportingStreams.Select(s => s.InfoAsync(message)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("InfoAsync", aggEx);
-        }
-
-        public async Task InfoAsync(string message, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.InfoAsync(message, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("InfoAsync", aggEx);
-        }
-
-        public async Task InfoAsync(string message, Exception exception)
-        {
-            var tasks = ReportingStreams.Select(s => s.InfoAsync(message, exception)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("InfoAsync", aggEx);
-        }
-
-        public async Task InfoAsync(string message, Exception exception, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.InfoAsync(message, exception, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("InfoAsync", aggEx);
-        }
-
         #endregion
 
         #region Debug
 
-        public async void Debug(string message)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Debug(message);
-            }
-        }
-
-        public async void Debug(string message, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Debug(message, state);
-            }
-        }
-
-        public async void Debug(string message, Exception exception)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Debug(message, exception);
-            }
-        }
-
-        public async void Debug(string message, Exception exception, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Debug(message, exception, state);
-            }
-        }
-
-        public async Task DebugAsync(string message)
-        {
-            var tasks = ReportingStreams.Select(s => s.DebugAsync(message)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("DebugAsync", aggEx);
-        }
-
-        public async Task DebugAsync(string message, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.DebugAsync(message, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("DebugAsync", aggEx);
-        }
-
-        public async Task DebugAsync(string message, Exception exception)
-        {
-            var tasks = ReportingStreams.Select(s => s.DebugAsync(message, exception)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("DebugAsync", aggEx);
-        }
-
-        public async Task DebugAsync(string message, Exception exception, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.DebugAsync(message, exception, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("DebugAsync", aggEx);
-        }
-
         #endregion
 
         #region Error
-
-        public async void Error(string message)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Error(message);
-            }
-        }
-
-        public async void Error(string message, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Error(message, state);
-            }
-        }
-
-        public async void Error(string message, Exception exception)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Error(message, exception);
-            }
-        }
-
-        public async void Error(string message, Exception exception, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Error(message, exception, state);
-            }
-        }
-
-        public async Task ErrorAsync(string message)
-        {
-            var tasks = ReportingStreams.Select(s => s.ErrorAsync(message)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ErrorAsync", aggEx);
-        }
-
-        public async Task ErrorAsync(string message, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.ErrorAsync(message, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ErrorAsync", aggEx);
-        }
-
-        public async Task ErrorAsync(string message, Exception exception)
-        {
-            var tasks = ReportingStreams.Select(s => s.ErrorAsync(message, exception)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ErrorAsync", aggEx);
-        }
-
-        public async Task ErrorAsync(string message, Exception exception, IDictionary<string, string> state)
-        {
-            var tasks = ReportingStreams.Select(s => s.ErrorAsync(message, exception, state)).ToArray();
-            var aggEx = Task.WhenAll(tasks).Exception;
-            HandleAggregateException("ErrorAsync", aggEx);
-        }
 
         #endregion
 
@@ -457,7 +217,7 @@ namespace WelneVio.Clients.Composite
         {
             foreach (var stream in ReportingStreams)
             {
-                stream.Error(message);
+                stream.Fatal(message);
             }
         }
 
@@ -465,7 +225,7 @@ namespace WelneVio.Clients.Composite
         {
             foreach (var stream in ReportingStreams)
             {
-                stream.Error(message, state);
+                stream.Fatal(message, state);
             }
         }
 
@@ -473,15 +233,7 @@ namespace WelneVio.Clients.Composite
         {
             foreach (var stream in ReportingStreams)
             {
-                stream.Error(message, exception);
-            }
-        }
-
-        public async void Fatal(string message, Exception exception, IDictionary<string, string> state)
-        {
-            foreach (var stream in ReportingStreams)
-            {
-                stream.Error(message, exception, state);
+                stream.Fatal(message, exception);
             }
         }
 

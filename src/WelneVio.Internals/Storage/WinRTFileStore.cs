@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
-using WelneVio.Internals.Exceptions;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Storage.Serialization;
 using Windows.Storage;

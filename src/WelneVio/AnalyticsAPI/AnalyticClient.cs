@@ -1,5 +1,6 @@
 using WelneVio.Clients;
 using WelneVio.Models.Exceptions;
+using WelneVio.Internals;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -98,7 +99,7 @@ namespace WelneVio
             log.Level = LogLevel.Debug;
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -118,7 +119,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
             log.Exception = exception;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -320,7 +321,7 @@ namespace WelneVio
             log.Level = LogLevel.Error;
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -338,7 +339,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
             log.Exception = exception;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -419,7 +420,7 @@ namespace WelneVio
             log.Level = LogLevel.Fatal;
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -437,7 +438,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
             log.Exception = exception;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -530,7 +531,7 @@ namespace WelneVio
             log.Level = LogLevel.Info;
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -548,7 +549,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
             log.Exception = exception;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -688,7 +689,7 @@ namespace WelneVio
             log.Level = LogLevel.Trace;
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);
@@ -706,7 +707,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
             log.Exception = exception;
-            log.State = state;
+            log.State = state.ToStringDictionary();
 
             var instance = WelneVioReactNativeModule.GetActiveMktInstance();
             instance.Log(log);

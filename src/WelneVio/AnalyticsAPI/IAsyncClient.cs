@@ -7,7 +7,7 @@ namespace WelneVio.Clients
     /// <summary>
     /// Not much different from a synchronous API class except... well... it makes it asynchronous
     /// </summary>
-    internal interface IAsyncClient : IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
+    internal partial interface IAsyncClient : IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
     {
         Task ChangeOptOutPreferencesAsync(bool optOut);
 

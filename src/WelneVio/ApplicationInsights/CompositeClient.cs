@@ -11,23 +11,5 @@ namespace WelneVio.Clients.Composite
     /// </summary>
     internal sealed partial class CompositeClient : IClient 
     {   
-        #region Sessions
-        /// <summary>
-        /// Sends an event to all of the defined reporting activties.
-        /// 
-        /// Occurs completely asynchronously.
-        /// </summary>
-        public async Task SessionEventAsync(string eventName, PropertySet parameters)
-        {
-            try
-            {
-                await ReportingStreams.AsParallelTasks(x => x.SessionEvent(eventName, parameters));
-            }
-            catch (AggregateException ex)
-            {
-                HandleAggregateException("SessionEventAsync", ex);
-            }
-        }
-        #endregion
     }
 }

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WelneVio.Clients.Instance;
-using WelneVio.Clients.Native;
-using WelneVio.Exceptions;
 using WelneVio.Internals;
-using WelneVio.Internals.Jenkins;
+using LogEntry = WelneVio.MKLog;
+using SeverityLevel = WelneVio.LogLevel;
 
 #if DEBUG
 
@@ -129,7 +128,7 @@ namespace WelneVio.Clients.Composite
         {
             Action<InstanceClient> sendPageView = async x =>
             {
-                x.PageView(page);
+                x.EnterPage(page);
                 return;
             };
 
@@ -151,7 +150,6 @@ namespace WelneVio.Clients.Composite
             {
                 var log = LogEntry.CreateEntry(SeverityLevel.Fatal, message, exception, state, IsSanitized);
                 Log(log);
-                FailFast(log.Message, log); //vital to fail on fatal entries for debugging
             }
             catch (Exception ex) //catch any unhandled exceptions
             {
@@ -207,7 +205,7 @@ namespace WelneVio.Clients.Composite
         /// <param name="state">Additional state data we wish to record along with this entry.</param>
         public void Log(string message, Exception exception = null, IDictionary<string, string> state = null)
         {
-            var log = LogEntry.CreateEntry(SeverityLevel.Information, message, exception, state, IsSanitized);
+            var log = LogEntry.CreateEntry(SeverityLevel.Info, message, exception, state, IsSanitized);
             Log(log);
         }
 

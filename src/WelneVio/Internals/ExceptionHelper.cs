@@ -8,7 +8,7 @@ namespace WelneVio.Internals
     /// </summary>
     internal static class ExceptionHelper
     {
-        public static MKException MapException(Exception ex)
+        public static MKException MapException(this Exception ex)
         {
             if (ex != null)
             {

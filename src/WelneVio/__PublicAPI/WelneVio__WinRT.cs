@@ -42,6 +42,8 @@ namespace WelneVio
 		private static readonly ReaderWriterLockSlim IsInitializedLock = new ReaderWriterLockSlim();
 		private static bool _isInitialized = false;
 		private static long? TimeActivated;
+		private static readonly object SuspendLock = new object();
+		private static bool _isSuspended;
 
 		/// <summary>
 		/// Not user-accessible.
@@ -155,7 +157,7 @@ namespace WelneVio
 		/// Persist an in-app purchase to be sent to WelneVio at some point.
 		/// </summary>
 		/// <param name="purchase">The in-app purchase, encoded with either the FreeDurablePurchase or OneTimePurcahse class, that will be sent to WelneVio.</param>
-		public static void InAppPurchaseComplete(InAppPurchaseModel purchase)
+		public static void InAppPurchaseComplete(InAppPurchase purchase)
 		{
 			Instance._client.InAppPurchaseComplete(purchase);
 		}
@@ -182,7 +184,7 @@ namespace WelneVio
 		/// once.
 		/// </summary>
 		/// <param name="purchase">The trial conversion to be sent to WelneVio.</param>
-		public static void TrialConversionComplete(TrialConversionModel purchase)
+		public static void TrialConversionComplete(TrialConversion purchase)
 		{
 			Instance._client.TrialConversionComplete(purchase);
 		}
@@ -473,7 +475,7 @@ namespace WelneVio
 		/// Call this method to manually log exceptions.
 		/// </summary>
 		/// <param name="log">Contains information related to the log.</param>
-		public static void Log(Log log)
+		public static void Log(MKLog log)
 		{
 			Instance._client.Log(log);
 		}
@@ -501,7 +503,7 @@ namespace WelneVio
 		/// </summary>
 		/// <param name="page">The name of the current page.</param>
 		/// <param name="orientation">The orientation to change to.</param>
-		public static void OrientationChanged(string page, Orientation orientation)
+		public static void OrientationChanged(string page, DeviceOrientation orientation)
 		{
 			Instance._client.OrientationChanged(page, orientation);
 		}
@@ -530,7 +532,7 @@ namespace WelneVio
 		/// </summary>
 		/// <param name="log">Contains last-chance exception information.</param>
 		[DefaultOverload]
-		public static void LogLastChanceException(Log log)
+		public static void LogLastChanceException(MKLog log)
 		{
 			if(log != null)
 			{
@@ -773,19 +775,19 @@ namespace WelneVio
 						switch (Windows.Graphics.Display.DisplayProperties.CurrentOrientation)
 						{
 							case (Windows.Graphics.Display.DisplayOrientations.Landscape):
-								Instance._client.OrientationChanged(currentPage, WelneVio.Orientation.LandscapeRight);
+								Instance._client.OrientationChanged(currentPage, WelneVio.DeviceOrientation.LandscapeRight);
 								break;
 							case (Windows.Graphics.Display.DisplayOrientations.LandscapeFlipped):
-								Instance._client.OrientationChanged(currentPage, WelneVio.Orientation.LandscapeLeft);
+								Instance._client.OrientationChanged(currentPage, WelneVio.DeviceOrientation.LandscapeLeft);
 								break;
 							case (Windows.Graphics.Display.DisplayOrientations.Portrait):
-								Instance._client.OrientationChanged(currentPage, WelneVio.Orientation.Portrait);
+								Instance._client.OrientationChanged(currentPage, WelneVio.DeviceOrientation.Portrait);
 								break;
 							case (Windows.Graphics.Display.DisplayOrientations.PortraitFlipped):
-								Instance._client.OrientationChanged(currentPage, WelneVio.Orientation.UpsideDown);
+								Instance._client.OrientationChanged(currentPage, WelneVio.DeviceOrientation.UpsideDown);
 								break;
 							default:
-								Instance._client.OrientationChanged(currentPage, WelneVio.Orientation.None);
+								Instance._client.OrientationChanged(currentPage, WelneVio.DeviceOrientation.None);
 								break;
 						}
 					}
@@ -849,6 +851,9 @@ namespace WelneVio
 
 		private static void ResumeInternal()
 		{
+			if (!ChangeSuspended(false))
+				return;
+
 			// Start a new session if the app has been inactive for too long
 			if (!TimeActivated.HasValue
 				|| DataProviders.Instance.DateTimeFactory.GetUtcDateTime() - TimeActivated.Value > Constants.MaxAppInActiveTime.Ticks)
@@ -863,10 +868,43 @@ namespace WelneVio
 
 		private void SuspendInternal()
 		{
+			if (!ChangeSuspended(true))
+				return;
+
 			Instance._client.AppSuspend();
 			Instance._client.EndSession();
 			SaveState();
 			PersistenceManager.Instance.Stop();
+		}
+
+		/// <summary>
+		/// Suspends the pipeline once for each suspend of the app, whichever hook sees it first.
+		/// </summary>
+		internal static void Suspend()
+		{
+			Instance.SuspendInternal();
+		}
+
+		/// <summary>
+		/// Resumes the pipeline once for each resume of the app, whichever hook sees it first.
+		/// </summary>
+		internal static void Resume()
+		{
+			ResumeInternal();
+		}
+
+		/// <summary>
+		/// Records whether the app is suspended; false when it already was in that state.
+		/// </summary>
+		private static bool ChangeSuspended(bool isSuspended)
+		{
+			lock (SuspendLock)
+			{
+				if (_isSuspended == isSuspended)
+					return false;
+				_isSuspended = isSuspended;
+				return true;
+			}
 		}
 
 		private void ShutdownInternal()

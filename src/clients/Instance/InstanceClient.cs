@@ -9,6 +9,7 @@ using WelneVio.Internals.DataProviders;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.Queuing;
+using WelneVio.Internals.Queuing.Durability;
 using WelneVio.Internals.Storage;
 using WelneVio.Models;
 using WelneVio.Models.Common;
@@ -16,6 +17,9 @@ using Windows.ApplicationModel.Store;
 using WelneVio.Models.Exceptions;
 using WelneVio.Models.Enums;
 using MKLogLevel = WelneVio.Models.Enums.MKLogLevel;
+using LogMessage = WelneVio.MKLog;
+using LogLevels = WelneVio.LogLevel;
+using ApplicationOrientations = WelneVio.DeviceOrientation;
 using Windows.Foundation.Collections;
 
 namespace WelneVio.Clients.Instance
@@ -32,6 +36,7 @@ namespace WelneVio.Clients.Instance
             ApiKey = apiKey;
             SessionId = System.Guid.NewGuid().ToString();
             _messageQueue = circularBuffer;
+            Subscribed = true;
         }
 
         private string _sessionId;
@@ -65,6 +70,11 @@ namespace WelneVio.Clients.Instance
             }
         }
         internal string ApiKey { get; private set; }
+
+        /// <summary>
+        /// False once the user has opted out of analytics.
+        /// </summary>
+        public bool Subscribed { get; private set; }
  
         private readonly ICircularBuffer<OutboundMessage> _messageQueue;
 
@@ -300,6 +310,7 @@ namespace WelneVio.Clients.Instance
         {
             try
             {
+                Subscribed = !optOut;
                 var optOutMessage = CreateOptOut(optOut, optOut);
                 ProcessOptOut(optOutMessage);
             }
@@ -804,7 +815,7 @@ namespace WelneVio.Clients.Instance
 
             if (log.State != null)
             {
-                logMessage.State = log.State.ToStringDictionary();
+                logMessage.State = log.State;
             }
             
 
@@ -1014,6 +1025,110 @@ namespace WelneVio.Clients.Instance
         public void SessionEvent(string eventName, PropertySet parameters)
         {
             SessionEvent(eventName, parameters.ToStringDictionary());
+        }
+
+        #endregion
+
+        #region Public methods for recording purchases
+
+        /// <summary>
+        /// Makes sure that what is queued reaches durable storage
+        /// </summary>
+        public void Flush()
+        {
+            try
+            {
+                PersistenceManager.Instance.PersistQueues().Wait();
+            }
+            catch (AggregateException ex)
+            {
+                LoggingManager.Instance.LogError("Error while flushing queued messages to disk", ex.Flatten());
+            }
+        }
+
+        public void Purchase(string orderId, string itemCode, string category, decimal totalCharged, int quantity)
+        {
+            Purchase(orderId, itemCode, category, totalCharged, quantity, null);
+        }
+
+        public void Purchase(string orderId, string itemCode, string category, decimal totalCharged, int quantity, IDictionary<string, string> state)
+        {
+            var commercialObject = CreatePurchase(orderId, totalCharged, state);
+            commercialObject.ProductId = itemCode;
+            commercialObject.ProductName = category;
+            commercialObject.Parameters["Quantity"] = quantity.ToString(CultureInfo.InvariantCulture);
+            ProcessCommercialTransaction(commercialObject);
+        }
+
+        public void Purchase(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping)
+        {
+            Purchase(orderId, affiliation, totalCharged, tax, shipping, null);
+        }
+
+        public void Purchase(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping, IDictionary<string, string> state)
+        {
+            var commercialObject = CreatePurchase(orderId, totalCharged, state);
+            commercialObject.Parameters["Affiliation"] = affiliation;
+            commercialObject.Parameters["Tax"] = tax.ToString(CultureInfo.InvariantCulture);
+            commercialObject.Parameters["Shipping"] = shipping.ToString(CultureInfo.InvariantCulture);
+            ProcessCommercialTransaction(commercialObject);
+        }
+
+        private NewCommercialTransaction CreatePurchase(string orderId, decimal totalCharged, IDictionary<string, string> state)
+        {
+            var commercialObject = CreateCommercialTransaction(CommerceType.Other);
+            commercialObject.Parameters = state == null ? new Dictionary<string, string>() : new Dictionary<string, string>(state);
+            commercialObject.Parameters["OrderId"] = orderId;
+            commercialObject.PurchaseEngine = Constants.DefaultCommerceEngine;
+            commercialObject.CurrentMarket = RegionInfo.CurrentRegion.TwoLetterISORegionName;
+            commercialObject.TransactionAmount = new TransactionValue()
+            {
+                Amount = (double)totalCharged,
+                Currency = RegionInfo.CurrentRegion.ISOCurrencySymbol
+            };
+            return commercialObject;
+        }
+
+        /// <summary>
+        /// User has started to buy a product from the store
+        /// </summary>
+        public void StartPurchase(string skuId, CommerceType skuType, string skuPrice)
+        {
+            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionOfferSelected
+                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionOfferSelected
+                : SessionEventNameConstants.CommerceEvents.InAppPurchaseSelected;
+            ProcessPurchaseSessionEvent(eventName, skuId, skuPrice);
+        }
+
+        /// <summary>
+        /// The purchase of a product from the store succeeded
+        /// </summary>
+        public void FinalizePurchase(string skuId, CommerceType skuType, string skuPrice)
+        {
+            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionComplete
+                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseComplete
+                : SessionEventNameConstants.CommerceEvents.InAppPurchaseComplete;
+            ProcessPurchaseSessionEvent(eventName, skuId, skuPrice);
+        }
+
+        /// <summary>
+        /// The purchase of a product from the store was cancelled
+        /// </summary>
+        public void CancelPurchase(string skuId, CommerceType skuType)
+        {
+            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionCancelled
+                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseCancelled
+                : SessionEventNameConstants.CommerceEvents.InAppPurchaseCancelled;
+            ProcessPurchaseSessionEvent(eventName, skuId, null);
+        }
+
+        private void ProcessPurchaseSessionEvent(string eventName, string skuId, string skuPrice)
+        {
+            var sessionEvent = CreateSessionEvent(eventName, SessionEventType.Commerce);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.InAppPurchaseId, skuId);
+            if (skuPrice != null)
+                sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Price, skuPrice);
+            ProcessSessionEvent(sessionEvent);
         }
 
         #endregion

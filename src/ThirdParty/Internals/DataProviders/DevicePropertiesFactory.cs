@@ -13,7 +13,7 @@ namespace WelneVio.Internals.DataProviders
         /// </summary>
         DeviceProperties GetDeviceProperties();
 
-        PageOrientation GetDeviceOrientation();
+        DeviceOrientation GetDeviceOrientation();
         NetworkConnectivity GetNetworkConnectivity();
     }
 }

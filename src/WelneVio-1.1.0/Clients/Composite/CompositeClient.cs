@@ -9,12 +9,6 @@ namespace WelneVio.Clients.Composite
 {
       internal sealed partial class CompositeClient : IClient, ILoggingApi, ISessionApi, ICommerceApi, IAsyncClient, IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
       {
-          async void ILoggingApi.EnterPage(string page)
-          {
-              if (page == null) return;
-              await EnterPageAsync(page).ConfigureAwait(false);
-          }
-
           public async Task EnterPageAsync(string page)
           {
               try
@@ -26,12 +20,6 @@ namespace WelneVio.Clients.Composite
               {
                   HandleAggregateException("EnterPageAsync", e);
               }
-          }
-
-          async void ILoggingApi.ExitPage(string page)
-          {
-              if (page == null) return;
-              await ExitPageAsync(page).ConfigureAwait(false);
           }
 
           public async Task ExitPageAsync(string page)
@@ -46,11 +34,6 @@ namespace WelneVio.Clients.Composite
               }
           }
 
-          async void ILoggingApi.OrientationChanged(string page, DeviceOrientation orientation)
-          {
-              await OrientationChangedAsync(page, orientation).ConfigureAwait(false);
-          }
-
           public async Task OrientationChangedAsync(string page, DeviceOrientation orientation)
           {
               try
@@ -63,23 +46,6 @@ namespace WelneVio.Clients.Composite
               {
                   HandleAggregateException("OrientationChangedAsync", e);
               }
-          }
-
-          async void ISessionApi.SessionEvent(string eventName)
-          {
-              if (eventName == null) return;
-              await SessionEventAsync(eventName).ConfigureAwait(false);
-          }
-
-          async void ISessionApi.SessionEvent(string eventName, IDictionary<string, string> parameters)
-          {
-              if (eventName == null) return;
-              await SessionEventAsync(eventName, parameters).ConfigureAwait(false);
-          }
-
-          async void ISessionApi.StartSession()
-          {
-              await StartSessionAsync().ConfigureAwait(false);
           }
 
           public async Task SessionEventAsync(string eventName, IDictionary<string, string> parameters)

@@ -8,21 +8,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading.Tasks;
+using IInAppProduct = WelneVio.InAppPurchase;
+using ITrialProduct = WelneVio.TrialConversion;
 
 namespace WelneVio.Clients.Composite
 {
     internal sealed partial class CompositeClient : IClient, ILoggingApi, ISessionApi, ICommerceApi, IAsyncClient, IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
     {
         #region IClient methods
-
-        /// <summary>
-        /// Logs a trace message on every reporting stream.
-        /// </summary>
-        /// <param name="message">The trace message to log.</param>
-        public async void Trace(string message)
-        {
-            await TraceAsync(message).ConfigureAwait(false);
-        }
 
         /// <summary>
         /// Logs a trace message with state on every reporting stream.

@@ -51,7 +51,17 @@ namespace WelneVio.Clients.NoOp
 
         public void Fatal(string message, Exception exception, IDictionary<string, string> state) { }
 
-        public void Log(Models.Common.Log log) { }
+        public void Log(MKLog log) { }
+
+        public void Flush() { }
+
+        public void Purchase(string orderId, string itemCode, string category, decimal totalCharged, int quantity) { }
+
+        public void Purchase(string orderId, string itemCode, string category, decimal totalCharged, int quantity, IDictionary<string, string> state) { }
+
+        public void Purchase(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping) { }
+
+        public void Purchase(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping, IDictionary<string, string> state) { }
 
         #endregion
 
@@ -81,27 +91,27 @@ namespace WelneVio.Clients.NoOp
 
         public void ShareCancelled(string page) { }
 
-        public void InAppPurchaseCancelled(Models.Commerce.InAppPurchase purchase) { }
+        public void InAppPurchaseCancelled(InAppPurchase purchase) { }
 
-        public void InAppPurchaseComplete(Models.Commerce.InAppPurchase purchase) { }
+        public void InAppPurchaseComplete(InAppPurchase purchase) { }
 
-        public void TrialConversionOfferShown(Models.Commerce.ProductTrial purchase) { }
+        public void TrialConversionOfferShown(TrialConversion purchase) { }
 
-        public void TrialConversionOfferDismissed(Models.Commerce.ProductTrial purchase) { }
+        public void TrialConversionOfferDismissed(TrialConversion purchase) { }
 
-        public void TrialConversionOfferSelected(Models.Commerce.ProductTrial purchase) { }
+        public void TrialConversionOfferSelected(TrialConversion purchase) { }
 
-        public void TrialConversionComplete(Models.Commerce.ProductTrial purchase) { }
+        public void TrialConversionComplete(TrialConversion purchase) { }
 
-        public void TrialConversionCancelled(Models.Commerce.ProductTrial purchase) { }
+        public void TrialConversionCancelled(TrialConversion purchase) { }
 
-        public void InAppPurchaseOfferShown(Models.Commerce.InAppPurchase purchase) { }
+        public void InAppPurchaseOfferShown(InAppPurchase purchase) { }
 
-        public void InAppPurchaseOfferDismissed(Models.Commerce.InAppPurchase purchase) { }
+        public void InAppPurchaseOfferDismissed(InAppPurchase purchase) { }
 
-        public void InAppPurchaseSelected(Models.Commerce.InAppPurchase purchase) { }
+        public void InAppPurchaseSelected(InAppPurchase purchase) { }
 
-        public void OrientationChanged(string page, Models.Enums.DeviceOrientation orientation) { }
+        public void OrientationChanged(string page, DeviceOrientation orientation) { }
 
         public void InputFieldSelected(string page, string fieldName) { }
 

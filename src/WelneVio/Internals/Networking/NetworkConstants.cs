@@ -7,7 +7,7 @@ namespace WelneVio.Internals.Networking
         const string ProductionDomain = "https://api.analytics.example";
 
         // Production Information (DEFAULT)
-        public static string ApiDomain { get { return ProductionDomain; } }
+        public static string ApiDomain { get { var d = Environment.GetEnvironmentVariable("WELNEVIO_API_DOMAIN"); return string.IsNullOrEmpty(d) ? ProductionDomain : d.TrimEnd('/'); } }
 
         public static string CreateLogMessageUri { get { return string.Format("{0}/api/v2/log", ApiDomain); } }
 

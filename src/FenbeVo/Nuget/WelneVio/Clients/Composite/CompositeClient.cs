@@ -11,11 +11,6 @@ namespace WelneVio.Clients.Composite
     /// </summary>
     internal sealed partial class CompositeClient : IClient
     {
-        public async void EndSession()
-        {
-            await EndSessionAsync().ConfigureAwait(false);
-        }
-
         public async Task StartSessionAsync()
         {
             try
@@ -44,56 +39,6 @@ namespace WelneVio.Clients.Composite
             }
         }
 
-        public async void Trace(string message, PropertySet state = null)
-        {
-            await TraceAsync(message, state).ConfigureAwait(false);
-        }
-
-        public async void Trace(string message, Exception exception, PropertySet state = null)
-        {
-            await TraceAsync(message, exception, state).ConfigureAwait(false);
-        }
-
-        public async void Info(string message, PropertySet state = null)
-        {
-            await InfoAsync(message, state).ConfigureAwait(false);
-        }
-
-        public async void Info(string message, Exception exception, PropertySet state = null)
-        {
-            await InfoAsync(message, exception, state).ConfigureAwait(false);
-        }
-
-        public async void Debug(string message, PropertySet state = null)
-        {
-            await DebugAsync(message, state).ConfigureAwait(false);
-        }
-
-        public async void Debug(string message, Exception exception, PropertySet state = null)
-        {
-            await DebugAsync(message, exception, state).ConfigureAwait(false);
-        }
-
-        public async void Error(string message, PropertySet state = null)
-        {
-            await ErrorAsync(message, state).ConfigureAwait(false);
-        }
-
-        public async void Error(string message, Exception exception, PropertySet state = null)
-        {
-            await ErrorAsync(message, exception, state).ConfigureAwait(false);
-        }
-
-        public async void Fatal(string message, PropertySet state = null)
-        {
-            await FatalAsync(message, state).ConfigureAwait(false);
-        }
-
-        public async void Fatal(string message, Exception exception, PropertySet state = null)
-        {
-            await FatalAsync(message, exception, state).ConfigureAwait(false);
-        }
-
         public async void TrackEvent(string eventName, PropertySet parameters = null)
         {
             await TrackEventAsync(eventName, parameters).ConfigureAwait(false);
@@ -110,7 +55,7 @@ namespace WelneVio.Clients.Composite
         public async Task TraceAsync(string message, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.TraceAsync(message, state);
+                client.Trace(message, state);
         }
 
         /// <summary>
@@ -124,7 +69,7 @@ namespace WelneVio.Clients.Composite
         public async Task TraceAsync(string message, Exception exception, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.TraceAsync(message, exception, state);
+                client.Trace(message, exception, state);
         }
 
         /// <summary>
@@ -137,7 +82,7 @@ namespace WelneVio.Clients.Composite
         public async Task InfoAsync(string message, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.InfoAsync(message, state);
+                client.Info(message, state);
 
         }
 
@@ -152,7 +97,7 @@ namespace WelneVio.Clients.Composite
         public async Task InfoAsync(string message, Exception exception, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.InfoAsync(message, exception, state);
+                client.Info(message, exception, state);
 
         }
 
@@ -166,7 +111,7 @@ namespace WelneVio.Clients.Composite
         public async Task DebugAsync(string message, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.DebugAsync(message, state);
+                client.Debug(message, state);
         }
 
         /// <summary>
@@ -180,7 +125,7 @@ namespace WelneVio.Clients.Composite
         public async Task DebugAsync(string message, Exception exception, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.DebugAsync(message, exception, state);
+                client.Debug(message, exception, state);
         }
 
         /// <summary>
@@ -193,7 +138,7 @@ namespace WelneVio.Clients.Composite
         public async Task ErrorAsync(string message, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.ErrorAsync(message, state);
+                client.Error(message, state);
         }
 
         /// <summary>
@@ -207,7 +152,7 @@ namespace WelneVio.Clients.Composite
         public async Task ErrorAsync(string message, Exception exception, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.ErrorAsync(message, exception, state);
+                client.Error(message, exception, state);
         }
 
         /// <summary>
@@ -220,7 +165,7 @@ namespace WelneVio.Clients.Composite
         public async Task FatalAsync(string message, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.FatalAsync(message, state);
+                client.Fatal(message, state);
         }
 
         /// <summary>
@@ -234,7 +179,7 @@ namespace WelneVio.Clients.Composite
         public async Task FatalAsync(string message, Exception exception, PropertySet state = null)
         {
             foreach (var client in ReportingStreams)
-                await client.FatalAsync(message, exception, state);
+                client.Fatal(message, exception, state);
         }
 
         /// <summary>
@@ -248,7 +193,7 @@ namespace WelneVio.Clients.Composite
         public async Task TrackEventAsync(string eventName, Windows.Foundation.Collections.PropertySet parameters = null)
         {
             foreach (var client in ReportingStreams)
-                await client.TrackEventAsync(eventName, parameters);
+                client.SessionEvent(eventName, parameters);
         }
 
     }

@@ -1,4 +1,3 @@
-using WelneVio.Internals.EventFiltering;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Storage;
 using System;
