@@ -2,7 +2,6 @@ using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Models.Common;
 using System;
 using Windows.ApplicationModel;
-using Windows.System.Profile;
 using Windows.System.UserProfile;
 
 namespace WelneVio.Internals.DataProviders.AppPropertiesImpl

@@ -104,7 +104,7 @@ namespace WelneVio.Clients.Composite
         /// <summary>
         /// The asynchronous side of this client, which the synchronous members forward to.
         /// </summary>
-        internal IAsyncClient Client
+        internal CompositeClient Client
         {
             get { return this; }
         }

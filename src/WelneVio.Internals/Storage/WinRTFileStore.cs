@@ -2,12 +2,10 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices.WindowsRuntime;
 using System.Threading.Tasks;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Storage.Serialization;
 using Windows.Storage;
-using Windows.Storage.Streams;
 
 namespace WelneVio.Internals.Storage
 {

@@ -232,7 +232,10 @@ namespace WelneVio
 					if ((Instance._client is NoOpClient))
 					{
 						IsInitialized = false;
-						Initialize(_apiKeys);
+						if (Instance._networkManager == null)
+							Initialize(_apiKeys);
+						else
+							Instance.ResumeReporting();
 						Instance._client.ChangeOptOutPreferences(false); // ensure changing false after initialization
 					}
 				}
@@ -243,6 +246,16 @@ namespace WelneVio
 				else
 					InternalErrorLogging.LoggingManager.Instance.LogError("Unable to process opt-in for user", ex);
 			}			
+		}
+
+		/// <summary>
+		/// Opted back in while the pipeline still runs: a new client over the same queues starts a new session.
+		/// </summary>
+		private void ResumeReporting()
+		{
+			_client = new CompositeClient(_apiKeys.ToArray(), _messageQueue, DataProviders.Instance);
+			_client.StartSession();
+			IsInitialized = true;
 		}
 
 		/// <summary>

@@ -1,6 +1,5 @@
 using System;
 using WelneVio.Internals.Queuing;
-using Windows.ApplicationModel.Background;
 using Windows.System.Threading;
 
 namespace WelneVio.Internals.Networking.NetworkManagerImpl
