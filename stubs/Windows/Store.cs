@@ -53,17 +53,18 @@ namespace Windows.ApplicationModel.Store
 
         public bool IsActive { get; private set; } = true;
         public bool IsTrial { get; private set; } = true;
-        public DateTimeOffset ExpirationDate { get; } = DateTimeOffset.MaxValue;
+        public DateTimeOffset ExpirationDate { get; private set; } = DateTimeOffset.MaxValue;
         public IReadOnlyDictionary<string, ProductLicense> ProductLicenses { get; } = new Dictionary<string, ProductLicense>();
 
         public event LicenseChangedEventHandler LicenseChanged;
 
-        internal void Set(bool isActive, bool isTrial)
+        internal void Set(bool isActive, bool isTrial, DateTimeOffset expirationDate)
         {
-            if (isActive == IsActive && isTrial == IsTrial)
+            if (isActive == IsActive && isTrial == IsTrial && expirationDate == ExpirationDate)
                 return;
             IsActive = isActive;
             IsTrial = isTrial;
+            ExpirationDate = expirationDate;
             var handler = LicenseChanged;
             if (handler != null)
                 handler();
@@ -93,9 +94,9 @@ namespace Windows.ApplicationModel.Store
         }
 
         /// <summary>Test hook (for a test's own call only): sets the licence; raises LicenseChanged if the answer changed.</summary>
-        public static void SetLicense(bool isActive, bool isTrial)
+        public static void SetLicense(bool isActive, bool isTrial, DateTimeOffset expirationDate)
         {
-            LicenseInformation.Set(isActive, isTrial);
+            LicenseInformation.Set(isActive, isTrial, expirationDate);
         }
     }
 }
