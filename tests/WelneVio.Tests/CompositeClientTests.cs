@@ -52,5 +52,23 @@ namespace WelneVio.Tests
             Assert.Equal(Keys, logs.Select(x => x.ApiKey).OrderBy(x => x));
             Assert.All(logs, x => Assert.Equal(level, (int)x.LogLevel));
         }
+
+        [Fact]
+        public void APurchase_ReachesEveryStreamAsACommercialTransaction()
+        {
+            var queue = QueueFactory.GetBuffer<OutboundMessage>();
+            new CompositeClient(Keys, queue, DataProviders.Instance).Purchase("order-7", "sku-3", "games", 9.99m, 2, State);
+
+            var purchases = queue.ToArray().Select(x => Assert.IsType<NewCommercialTransaction>(x.Payload)).ToList();
+            Assert.Equal(Keys, purchases.Select(x => x.ApiKey).OrderBy(x => x));
+            Assert.All(purchases, x =>
+            {
+                Assert.Equal("sku-3", x.ProductId);
+                Assert.Equal(9.99, x.TransactionAmount.Amount);
+                Assert.Equal("order-7", x.Parameters["OrderId"]);
+                Assert.Equal("2", x.Parameters["Quantity"]);
+                Assert.Equal("v", x.Parameters["k"]);
+            });
+        }
     }
 }

@@ -36,11 +36,6 @@ namespace WelneVio.Clients.Composite
 
         #endregion
 
-        #region Public members
-
-
-        #endregion
-
         #region Constructor
 
         /// <summary>
@@ -108,10 +103,6 @@ namespace WelneVio.Clients.Composite
         {
             get { return this; }
         }
-        #endregion
-
-        #region ISessionApi
-
         #endregion
 
         #region IClient interface
@@ -200,14 +191,6 @@ namespace WelneVio.Clients.Composite
                 stream.Info(message, exception, state);
             }
         }
-
-        #endregion
-
-        #region Debug
-
-        #endregion
-
-        #region Error
 
         #endregion
 

@@ -12,18 +12,6 @@ namespace WelneVio.Clients.Composite
     /// </summary>
     internal sealed partial class CompositeClient : IClient, IAsyncClient
     {
-        #region IClient members
-
-        #region ILoggingApi members
-
-        #endregion
-
-        #region ISessionApi members
-
-        #endregion
-
-        #endregion
-
         #region IAsyncClient members
 
         #region IAsyncLoggingApi members

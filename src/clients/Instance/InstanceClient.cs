@@ -1055,7 +1055,7 @@ namespace WelneVio.Clients.Instance
         {
             var commercialObject = CreatePurchase(orderId, totalCharged, state);
             commercialObject.ProductId = itemCode;
-            commercialObject.ProductName = category;
+            commercialObject.Parameters["Category"] = category;
             commercialObject.Parameters["Quantity"] = quantity.ToString(CultureInfo.InvariantCulture);
             ProcessCommercialTransaction(commercialObject);
         }

@@ -7,10 +7,6 @@ namespace WelneVio.Clients.Composite
 {
     sealed partial class CompositeClient : IClient, ILoggingApi, ISessionApi, ICommerceApi, IAsyncClient, IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
     {
-        #region ILoggingApi methods
-
-        #endregion
-
 
         #region IAsyncLoggingApi methods
 
