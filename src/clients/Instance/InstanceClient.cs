@@ -1094,10 +1094,9 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void StartPurchase(string skuId, CommerceType skuType, string skuPrice)
         {
-            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionOfferSelected
-                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionOfferSelected
-                : SessionEventNameConstants.CommerceEvents.InAppPurchaseSelected;
-            ProcessPurchaseSessionEvent(eventName, skuId, skuPrice);
+            ProcessPurchaseSessionEvent(skuType, SessionEventNameConstants.CommerceEvents.TrialConversionOfferSelected,
+                SessionEventNameConstants.CommerceEvents.SubscriptionOfferSelected,
+                SessionEventNameConstants.CommerceEvents.InAppPurchaseSelected, skuId, skuPrice);
         }
 
         /// <summary>
@@ -1105,10 +1104,9 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void FinalizePurchase(string skuId, CommerceType skuType, string skuPrice)
         {
-            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionComplete
-                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseComplete
-                : SessionEventNameConstants.CommerceEvents.InAppPurchaseComplete;
-            ProcessPurchaseSessionEvent(eventName, skuId, skuPrice);
+            ProcessPurchaseSessionEvent(skuType, SessionEventNameConstants.CommerceEvents.TrialConversionComplete,
+                SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseComplete,
+                SessionEventNameConstants.CommerceEvents.InAppPurchaseComplete, skuId, skuPrice);
         }
 
         /// <summary>
@@ -1116,14 +1114,19 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void CancelPurchase(string skuId, CommerceType skuType)
         {
-            var eventName = skuType == CommerceType.Trial ? SessionEventNameConstants.CommerceEvents.TrialConversionCancelled
-                : skuType == CommerceType.Subscription ? SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseCancelled
-                : SessionEventNameConstants.CommerceEvents.InAppPurchaseCancelled;
-            ProcessPurchaseSessionEvent(eventName, skuId, null);
+            ProcessPurchaseSessionEvent(skuType, SessionEventNameConstants.CommerceEvents.TrialConversionCancelled,
+                SessionEventNameConstants.CommerceEvents.SubscriptionPurchaseCancelled,
+                SessionEventNameConstants.CommerceEvents.InAppPurchaseCancelled, skuId, null);
         }
 
-        private void ProcessPurchaseSessionEvent(string eventName, string skuId, string skuPrice)
+        /// <summary>
+        /// Sends the event that names this step of a purchase for the type of product
+        /// </summary>
+        private void ProcessPurchaseSessionEvent(CommerceType skuType, string trialEvent, string subscriptionEvent, string inAppPurchaseEvent, string skuId, string skuPrice)
         {
+            var eventName = skuType == CommerceType.Trial ? trialEvent
+                : skuType == CommerceType.Subscription ? subscriptionEvent
+                : inAppPurchaseEvent;
             var sessionEvent = CreateSessionEvent(eventName, SessionEventType.Commerce);
             sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.InAppPurchaseId, skuId);
             if (skuPrice != null)
