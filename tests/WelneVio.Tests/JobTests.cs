@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json;
 using System.Threading;
 using WelneVio.Internals.DataProviders;
@@ -98,11 +99,15 @@ namespace WelneVio.Tests
         }
 
         [Fact]
-        public void Pages_AndANavigationFrame_DeliverPageEnterAndExit()
+        public void Pages_AndANavigationFrame_DeliverPageEnterAndExit_AndANullPageOrEventIsDropped()
         {
             var start = _service.Count;
             var page = Guid.NewGuid().ToString();
             AnalyticClient.EnterPage(page);
+            AnalyticClient.EnterPage(null);
+            AnalyticClient.SessionEvent(null, new Dictionary<string, string> { { "k", "v" } });
+            AnalyticClient.SessionEvent(page);
+            Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == page && Str(m, "PageName") == page, 2).Count);
             AnalyticClient.ExitPage(page);
             var frame = new Frame();
             AnalyticClient.RegisterNavigationFrame(frame);
@@ -111,6 +116,7 @@ namespace WelneVio.Tests
             Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageEnter" && Str(m, "PageName") == page, 2).Count);
             Assert.NotEmpty(_service.WaitFor(start, Event, m => Str(m, "Event") == "PageExit" && Str(m, "PageName") == page, 2));
             Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageEnter" && Str(m, "PageName") == "SettingsPage", 2).Count);
+            Assert.Empty(_service.Since(start, Event, m => Str(m, "Event") == null || Str(m, "Event") == "PageEnter" && Str(m, "PageName") == null));
         }
 
         [Fact]
@@ -179,6 +185,20 @@ namespace WelneVio.Tests
             Assert.Equal(2, _service.WaitFor(start, "/api/v2/user/optout", m => m.GetProperty("DontTrack").GetBoolean(), 2).Count);
             Assert.True(Until(OptedOutOnDisk));
             AnalyticClient.Info(marker + "-while-out");
+
+            // A run that starts opted out has no pipeline: the host's suspend and resume then do nothing.
+            var instance = typeof(AnalyticsClient).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static);
+            var running = instance.GetValue(null);
+            instance.SetValue(null, Activator.CreateInstance(typeof(AnalyticsClient), true));
+            try
+            {
+                CoreApplication.Suspend();
+                CoreApplication.Resume();
+            }
+            finally
+            {
+                instance.SetValue(null, running);
+            }
 
             AnalyticClient.OptOut(false);
             Assert.Equal(2, _service.WaitFor(start, "/api/v2/user/optout", m => !m.GetProperty("DontTrack").GetBoolean(), 2).Count);

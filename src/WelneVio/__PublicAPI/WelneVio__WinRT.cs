@@ -864,7 +864,7 @@ namespace WelneVio
 
 		private static void ResumeInternal()
 		{
-			if (!ChangeSuspended(false))
+			if (Instance._networkManager == null || !ChangeSuspended(false))
 				return;
 
 			// Start a new session if the app has been inactive for too long
@@ -881,7 +881,7 @@ namespace WelneVio
 
 		private void SuspendInternal()
 		{
-			if (!ChangeSuspended(true))
+			if (Instance._networkManager == null || !ChangeSuspended(true))
 				return;
 
 			Instance._client.AppSuspend();
@@ -891,7 +891,7 @@ namespace WelneVio
 		}
 
 		/// <summary>
-		/// Suspends the pipeline once for each suspend of the app, whichever hook sees it first.
+		/// Suspends the pipeline once for each suspend of the app, whichever hook sees it first; nothing while no pipeline runs.
 		/// </summary>
 		internal static void Suspend()
 		{
@@ -899,7 +899,7 @@ namespace WelneVio
 		}
 
 		/// <summary>
-		/// Resumes the pipeline once for each resume of the app, whichever hook sees it first.
+		/// Resumes the pipeline once for each resume of the app, whichever hook sees it first; nothing while no pipeline runs.
 		/// </summary>
 		internal static void Resume()
 		{

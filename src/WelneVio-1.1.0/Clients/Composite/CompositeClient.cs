@@ -9,6 +9,12 @@ namespace WelneVio.Clients.Composite
 {
       internal sealed partial class CompositeClient : IClient, ILoggingApi, ISessionApi, ICommerceApi, IAsyncClient, IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
       {
+          async void ISessionApi.EnterPage(string page)
+          {
+              if (page == null) return;
+              await EnterPageAsync(page).ConfigureAwait(false);
+          }
+
           public async Task EnterPageAsync(string page)
           {
               try
@@ -20,6 +26,12 @@ namespace WelneVio.Clients.Composite
               {
                   HandleAggregateException("EnterPageAsync", e);
               }
+          }
+
+          async void ISessionApi.ExitPage(string page)
+          {
+              if (page == null) return;
+              await ExitPageAsync(page).ConfigureAwait(false);
           }
 
           public async Task ExitPageAsync(string page)
@@ -34,6 +46,11 @@ namespace WelneVio.Clients.Composite
               }
           }
 
+          async void ISessionApi.OrientationChanged(string page, DeviceOrientation orientation)
+          {
+              await OrientationChangedAsync(page, orientation).ConfigureAwait(false);
+          }
+
           public async Task OrientationChangedAsync(string page, DeviceOrientation orientation)
           {
               try
@@ -46,6 +63,23 @@ namespace WelneVio.Clients.Composite
               {
                   HandleAggregateException("OrientationChangedAsync", e);
               }
+          }
+
+          async void ISessionApi.SessionEvent(string eventName)
+          {
+              if (eventName == null) return;
+              await SessionEventAsync(eventName).ConfigureAwait(false);
+          }
+
+          async void ISessionApi.SessionEvent(string eventName, IDictionary<string, string> parameters)
+          {
+              if (eventName == null) return;
+              await SessionEventAsync(eventName, parameters).ConfigureAwait(false);
+          }
+
+          async void ISessionApi.StartSession()
+          {
+              await StartSessionAsync().ConfigureAwait(false);
           }
 
           public async Task SessionEventAsync(string eventName, IDictionary<string, string> parameters)
