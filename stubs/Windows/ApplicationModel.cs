@@ -97,13 +97,12 @@ namespace Windows.ApplicationModel
     public sealed class SuspendingOperation
     {
         readonly CountdownEvent _pending = new CountdownEvent(1);
+        readonly DateTimeOffset _deadline;
 
         internal SuspendingOperation()
         {
-            Deadline = DateTimeOffset.Now.AddSeconds(5);
+            _deadline = DateTimeOffset.Now.AddSeconds(5);
         }
-
-        public DateTimeOffset Deadline { get; }
 
         public SuspendingDeferral GetDeferral()
         {
@@ -116,7 +115,7 @@ namespace Windows.ApplicationModel
         internal void WaitForDeferrals()
         {
             _pending.Signal();
-            var left = Deadline - DateTimeOffset.Now;
+            var left = _deadline - DateTimeOffset.Now;
             _pending.Wait(left > TimeSpan.Zero ? left : TimeSpan.Zero);
         }
     }

@@ -15,18 +15,8 @@ namespace Windows.Foundation
 
     public struct Rect
     {
-        public Rect(double x, double y, double width, double height)
-        {
-            X = x;
-            Y = y;
-            Width = width;
-            Height = height;
-        }
-
-        public double X { get; }
-        public double Y { get; }
-        public double Width { get; }
-        public double Height { get; }
+        public double Width { get; init; }
+        public double Height { get; init; }
     }
 }
 

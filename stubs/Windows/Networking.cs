@@ -5,28 +5,21 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.NetworkInformation;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using Windows.Networking.Connectivity;
 
 namespace Windows.Networking
 {
-    public enum HostNameType { DomainName = 0, Ipv4 = 1, Ipv6 = 2, Bluetooth = 3 }
-
     public sealed class HostName
     {
-        internal HostName(string name, HostNameType type, IPInformation ipInformation)
+        internal HostName(string name, IPInformation ipInformation)
         {
-            CanonicalName = DisplayName = RawName = name;
-            Type = type;
+            CanonicalName = name;
             IPInformation = ipInformation;
         }
 
         public string CanonicalName { get; }
-        public string DisplayName { get; }
-        public string RawName { get; }
-        public HostNameType Type { get; }
 
         /// <summary>The adapter of an address; null for the machine's domain name.</summary>
         public IPInformation IPInformation { get; }
@@ -76,14 +69,12 @@ namespace Windows.Networking.Connectivity
 
     public sealed class IPInformation
     {
-        internal IPInformation(NetworkAdapter adapter, byte prefixLength)
+        internal IPInformation(NetworkAdapter adapter)
         {
             NetworkAdapter = adapter;
-            PrefixLength = prefixLength;
         }
 
         public NetworkAdapter NetworkAdapter { get; }
-        public byte? PrefixLength { get; }
     }
 
     public static class NetworkInformation
@@ -106,14 +97,13 @@ namespace Windows.Networking.Connectivity
         /// <summary>The machine's name, then each address of the interfaces that are up.</summary>
         public static IReadOnlyList<HostName> GetHostNames()
         {
-            var names = new List<HostName> { new HostName(Dns.GetHostName(), HostNameType.DomainName, null) };
+            var names = new List<HostName> { new HostName(Dns.GetHostName(), null) };
             foreach (var nic in UpInterfaces())
             {
                 var adapter = new NetworkAdapter(nic);
                 foreach (var address in nic.GetIPProperties().UnicastAddresses)
                 {
-                    var type = address.Address.AddressFamily == AddressFamily.InterNetworkV6 ? HostNameType.Ipv6 : HostNameType.Ipv4;
-                    names.Add(new HostName(address.Address.ToString(), type, new IPInformation(adapter, (byte)address.PrefixLength)));
+                    names.Add(new HostName(address.Address.ToString(), new IPInformation(adapter)));
                 }
             }
             return names;

@@ -8,11 +8,11 @@ using IOPath = System.IO.Path;
 
 namespace Windows.Storage
 {
-    public enum CreationCollisionOption { GenerateUniqueName = 0, ReplaceExisting = 1, FailIfExists = 2, OpenIfExists = 3 }
+    public enum CreationCollisionOption { ReplaceExisting = 1, OpenIfExists = 3 }
 
-    public enum StorageDeleteOption { Default = 0, PermanentDelete = 1 }
+    public enum StorageDeleteOption { PermanentDelete = 1 }
 
-    public enum ApplicationDataCreateDisposition { Always = 0, Existing = 1 }
+    public enum ApplicationDataCreateDisposition { Always = 0 }
 
     public sealed class ApplicationData
     {
@@ -52,7 +52,7 @@ namespace Windows.Storage
         /// <summary>Settings containers are directories under ".LocalSettings" in the LocalFolder.</summary>
         public ApplicationDataContainer LocalSettings
         {
-            get { return new ApplicationDataContainer(Directory.CreateDirectory(IOPath.Combine(LocalFolder.Path, ".LocalSettings")).FullName, string.Empty); }
+            get { return new ApplicationDataContainer(Directory.CreateDirectory(IOPath.Combine(LocalFolder.Path, ".LocalSettings")).FullName); }
         }
     }
 
@@ -60,20 +60,15 @@ namespace Windows.Storage
     {
         readonly string _path;
 
-        internal ApplicationDataContainer(string path, string name)
+        internal ApplicationDataContainer(string path)
         {
             _path = path;
-            Name = name;
         }
-
-        public string Name { get; }
 
         public ApplicationDataContainer CreateContainer(string name, ApplicationDataCreateDisposition disposition)
         {
             var path = IOPath.Combine(_path, name);
-            if (disposition == ApplicationDataCreateDisposition.Existing && !Directory.Exists(path))
-                throw new KeyNotFoundException("No settings container named " + name);
-            return new ApplicationDataContainer(Directory.CreateDirectory(path).FullName, name);
+            return new ApplicationDataContainer(Directory.CreateDirectory(path).FullName);
         }
     }
 
@@ -95,9 +90,7 @@ namespace Windows.Storage
         {
             return Task.Run(() =>
             {
-                var path = Target(desiredName, options);
-                if (options == CreationCollisionOption.ReplaceExisting && Directory.Exists(path))
-                    Directory.Delete(path, true);
+                var path = IOPath.Combine(Path, desiredName);
                 return new StorageFolder(Directory.CreateDirectory(path).FullName);
             });
         }
@@ -106,7 +99,7 @@ namespace Windows.Storage
         {
             return Task.Run(() =>
             {
-                var path = Target(desiredName, options);
+                var path = IOPath.Combine(Path, desiredName);
                 using (new FileStream(path, options == CreationCollisionOption.ReplaceExisting ? FileMode.Create : FileMode.OpenOrCreate))
                 {
                 }
@@ -136,81 +129,43 @@ namespace Windows.Storage
             {
                 if (!Directory.Exists(Path))
                     throw new FileNotFoundException("The system cannot find the folder specified.", Path);
-                if (option == StorageDeleteOption.PermanentDelete)
-                    Directory.Delete(Path, true);
-                else
-                    Trash.Move(Path, Directory.Move);
+                Directory.Delete(Path, true);
             });
-        }
-
-        // The path to create desiredName at, as the collision option asks.
-        string Target(string desiredName, CreationCollisionOption options)
-        {
-            var path = IOPath.Combine(Path, desiredName);
-            var exists = File.Exists(path) || Directory.Exists(path);
-            if (exists && options == CreationCollisionOption.FailIfExists)
-                throw new IOException("Cannot create a file when that file already exists: " + path);
-            for (int n = 2; exists && options == CreationCollisionOption.GenerateUniqueName; n++)
-            {
-                path = IOPath.Combine(Path, IOPath.GetFileNameWithoutExtension(desiredName) + " (" + n + ")" + IOPath.GetExtension(desiredName));
-                exists = File.Exists(path) || Directory.Exists(path);
-            }
-            return path;
         }
     }
 
     public sealed class StorageFile
     {
+        readonly string _path;
+
         internal StorageFile(string path)
         {
-            Path = path;
+            _path = path;
         }
-
-        public string Path { get; }
 
         public string Name
         {
-            get { return IOPath.GetFileName(Path); }
+            get { return IOPath.GetFileName(_path); }
         }
 
         public Task<Stream> OpenStreamForReadAsync()
         {
-            return Task.Run(() => (Stream)new FileStream(Path, FileMode.Open, FileAccess.Read, FileShare.Read));
+            return Task.Run(() => (Stream)new FileStream(_path, FileMode.Open, FileAccess.Read, FileShare.Read));
         }
 
         public Task<Stream> OpenStreamForWriteAsync()
         {
-            return Task.Run(() => (Stream)new FileStream(Path, FileMode.Open, FileAccess.ReadWrite, FileShare.None));
+            return Task.Run(() => (Stream)new FileStream(_path, FileMode.Open, FileAccess.ReadWrite, FileShare.None));
         }
 
         public Task DeleteAsync(StorageDeleteOption option)
         {
             return Task.Run(() =>
             {
-                if (!File.Exists(Path))
-                    throw new FileNotFoundException("The system cannot find the file specified.", Path);
-                if (option == StorageDeleteOption.PermanentDelete)
-                    File.Delete(Path);
-                else
-                    Trash.Move(Path, (from, to) => File.Move(from, to));
+                if (!File.Exists(_path))
+                    throw new FileNotFoundException("The system cannot find the file specified.", _path);
+                File.Delete(_path);
             });
-        }
-    }
-
-    // StorageDeleteOption.Default: the user's trash (freedesktop.org layout), as Windows uses its Recycle Bin.
-    static class Trash
-    {
-        internal static void Move(string path, Action<string, string> move)
-        {
-            var trash = IOPath.Combine(ApplicationData.UserDataFolder, "Trash");
-            var files = Directory.CreateDirectory(IOPath.Combine(trash, "files")).FullName;
-            var info = Directory.CreateDirectory(IOPath.Combine(trash, "info")).FullName;
-            var name = IOPath.GetFileName(path);
-            for (int n = 2; File.Exists(IOPath.Combine(info, name + ".trashinfo")) || IOPath.Exists(IOPath.Combine(files, name)); n++)
-                name = IOPath.GetFileName(path) + "." + n;
-            move(path, IOPath.Combine(files, name));
-            File.WriteAllText(IOPath.Combine(info, name + ".trashinfo"),
-                "[Trash Info]\nPath=" + new Uri(path).AbsolutePath + "\nDeletionDate=" + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss") + "\n");
         }
     }
 }

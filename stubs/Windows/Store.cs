@@ -56,18 +56,11 @@ namespace Windows.ApplicationModel.Store
         public DateTimeOffset ExpirationDate { get; private set; } = DateTimeOffset.MaxValue;
         public IReadOnlyDictionary<string, ProductLicense> ProductLicenses { get; } = new Dictionary<string, ProductLicense>();
 
-        public event LicenseChangedEventHandler LicenseChanged;
-
         internal void Set(bool isActive, bool isTrial, DateTimeOffset expirationDate)
         {
-            if (isActive == IsActive && isTrial == IsTrial && expirationDate == ExpirationDate)
-                return;
             IsActive = isActive;
             IsTrial = isTrial;
             ExpirationDate = expirationDate;
-            var handler = LicenseChanged;
-            if (handler != null)
-                handler();
         }
     }
 
@@ -93,7 +86,7 @@ namespace Windows.ApplicationModel.Store
                 new COMException("The app is not listed in the store.", unchecked((int)0x803F6107)));
         }
 
-        /// <summary>Test hook (for a test's own call only): sets the licence; raises LicenseChanged if the answer changed.</summary>
+        /// <summary>Test hook (for a test's own call only): sets the licence.</summary>
         public static void SetLicense(bool isActive, bool isTrial, DateTimeOffset expirationDate)
         {
             LicenseInformation.Set(isActive, isTrial, expirationDate);

@@ -37,7 +37,6 @@ namespace Windows.UI.Core
         }
 
         public CoreWindowActivationState WindowActivationState { get; }
-        public bool Handled { get; set; }
     }
 
     public sealed class CoreWindow
@@ -76,7 +75,6 @@ namespace Windows.UI.Xaml
 
         public Exception Exception { get; }
         public string Message { get; }
-        public bool Handled { get; set; }
     }
 
     /// <summary>One per process: made on first use of Current, or by the app constructing its own.</summary>
@@ -104,14 +102,12 @@ namespace Windows.UI.Xaml
         public event EventHandler<object> Resuming;
         public event UnhandledExceptionEventHandler UnhandledException;
 
-        /// <summary>Host act: an exception nothing caught; raises UnhandledException and returns whether a handler marked it handled.</summary>
-        public bool RaiseUnhandledException(Exception exception)
+        /// <summary>Host act: an exception nothing caught; raises UnhandledException.</summary>
+        public void RaiseUnhandledException(Exception exception)
         {
-            var args = new UnhandledExceptionEventArgs(exception);
             var handler = UnhandledException;
             if (handler != null)
-                handler(this, args);
-            return args.Handled;
+                handler(this, new UnhandledExceptionEventArgs(exception));
         }
 
         internal void RaiseSuspending()
@@ -142,7 +138,7 @@ namespace Windows.UI.Xaml
         public object Content { get; set; }
 
         /// <summary>The stand-in window's size.</summary>
-        public Rect Bounds { get; } = new Rect(0, 0, 1366, 768);
+        public Rect Bounds { get; } = new Rect { Width = 1366, Height = 768 };
     }
 }
 
@@ -154,16 +150,14 @@ namespace Windows.UI.Xaml.Navigation
 
     public sealed class NavigationEventArgs
     {
-        internal NavigationEventArgs(object content, NavigationMode mode, Type sourcePageType)
+        internal NavigationEventArgs(object content, NavigationMode mode)
         {
             Content = content;
             NavigationMode = mode;
-            SourcePageType = sourcePageType;
         }
 
         public object Content { get; }
         public NavigationMode NavigationMode { get; }
-        public Type SourcePageType { get; }
     }
 }
 
@@ -183,7 +177,7 @@ namespace Windows.UI.Xaml.Controls
             CurrentSourcePageType = sourcePageType;
             var handler = Navigated;
             if (handler != null)
-                handler(this, new NavigationEventArgs(Content, NavigationMode.New, sourcePageType));
+                handler(this, new NavigationEventArgs(Content, NavigationMode.New));
             return true;
         }
     }

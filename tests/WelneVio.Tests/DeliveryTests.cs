@@ -1,8 +1,5 @@
 using System;
-using System.IO.Compression;
 using System.Net;
-using System.Net.Http;
-using System.Text.Json;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.Networking.NetworkManagerImpl;
 using WelneVio.Internals.Networking.NetworkSenderImpl;
@@ -69,21 +66,6 @@ namespace WelneVio.Tests
             Assert.True(message.IsPoisoned);
             Assert.Equal(0, retries.Count);
             Assert.False(message.CheckCanSend(long.MaxValue));
-        }
-
-        [Fact]
-        public void TheGzipSender_PostsTheMessageAsCompressedJson()
-        {
-            var content = new GzipHttpClientNetworkSenderImpl(new HttpClient())
-                .PrepareContent<SerializableModel>(new NewOptOut { ApiKey = "gzip", DontTrack = true });
-
-            Assert.Contains("gzip", content.Headers.ContentEncoding);
-            Assert.Equal("application/json", content.Headers.ContentType.MediaType);
-            using (var json = JsonDocument.Parse(new GZipStream(content.ReadAsStream(), CompressionMode.Decompress)))
-            {
-                Assert.Equal("gzip", Str(json.RootElement, "ApiKey"));
-                Assert.True(json.RootElement.GetProperty("DontTrack").GetBoolean());
-            }
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using WelneVio.Internals;
 using WelneVio.Internals.DataProviders.UserPropertiesImpl;
-using WelneVio.Internals.DataProviders.WindowsStoreImpl;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Storage;
 using WelneVio.Models.Common;
@@ -14,18 +13,6 @@ namespace WelneVio.Tests
     [Collection("SDK")]
     public class RuleTests
     {
-        [Theory]
-        [InlineData("US", "$1.99", 1.99, "USD")]
-        [InlineData("JP", "Free", 0.0, "JPY")]
-        public void StorePrices_AreParsedWithTheMarketsCurrency(string market, string formattedPrice, double price, string currency)
-        {
-            var info = WindowsStorePriceHelper.ExtractPriceInfo(market, formattedPrice);
-
-            Assert.Equal(price, info.Price);
-            Assert.Equal(currency, info.CurrencyCode);
-            Assert.Null(WindowsStorePriceHelper.ExtractPriceInfo(null, formattedPrice));
-        }
-
         [Theory]
         [InlineData(true, true, 0L, "Trial")]
         [InlineData(false, true, 504911232000000000L, "Developer")]

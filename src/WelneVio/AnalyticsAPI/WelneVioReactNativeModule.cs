@@ -16,16 +16,13 @@ namespace WelneVio
     internal sealed class WelneVioReactNativeModule
     {
         private static readonly ConcurrentDictionary<string, WelneVioReactNativeModule> Instances = new ConcurrentDictionary<string, WelneVioReactNativeModule>();
-        private static readonly WelneVioReactNativeModule Unregistered = new WelneVioReactNativeModule(null);
+        private static readonly WelneVioReactNativeModule Unregistered = new WelneVioReactNativeModule();
         private static readonly object StartLock = new object();
         private static bool _isStarted;
 
-        private WelneVioReactNativeModule(string apiKey)
+        private WelneVioReactNativeModule()
         {
-            ApiKey = apiKey;
         }
-
-        internal string ApiKey { get; private set; }
 
         /// <summary>
         /// One instance per registered API key.
@@ -37,7 +34,7 @@ namespace WelneVio
 
         internal static WelneVioReactNativeModule RegisterKey(string apiKey)
         {
-            return Instances.GetOrAdd(apiKey, key => new WelneVioReactNativeModule(key));
+            return Instances.GetOrAdd(apiKey, key => new WelneVioReactNativeModule());
         }
 
         /// <summary>
