@@ -58,12 +58,15 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
 
         public ApiResponse ProcessHttpResponse(HttpResponseMessage responseMessage, OutboundMessage originalMessage)
         {
-            return new ApiResponse()
+            using (responseMessage)
             {
-                HttpStatus = (int)responseMessage.StatusCode,
-                Message = originalMessage,
-                IsSuccess = responseMessage.IsSuccessStatusCode
-            };
+                return new ApiResponse()
+                {
+                    HttpStatus = (int)responseMessage.StatusCode,
+                    Message = originalMessage,
+                    IsSuccess = responseMessage.IsSuccessStatusCode
+                };
+            }
         }
 
         internal HttpRequestMessage PrepareMessage(OutboundMessage message)

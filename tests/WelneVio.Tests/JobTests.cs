@@ -236,10 +236,15 @@ namespace WelneVio.Tests
         }
 
         [Fact]
-        public void SuspendAndResume_GiveOneAppSuspendSessionEndAndAppResumePerKey()
+        public void SuspendAndResume_GiveOneAppSuspendSessionEndAndAppResumePerKey_AndTheQueuesAreOnDiskWhenSuspendReturns()
         {
             var start = _service.Count;
+            var queued = QueueFactory.GetDurableBuffer("Tests/Suspend", "msgs", 10);
+            queued.Enqueue(OutboundMessageFactory.CreateOutboundMessage(new SessionEnd { ApiKey = "suspend" }, "http://127.0.0.1/suspend", "POST"));
             CoreApplication.Suspend();
+            var caretaker = QueueFactory.GetCareTaker<OutboundMessage>("Tests/Suspend", "msgs");
+            caretaker.Restore().Wait();
+            Assert.Equal(1, caretaker.Pop().Count);
             CoreApplication.Resume();
 
             foreach (var key in Keys)

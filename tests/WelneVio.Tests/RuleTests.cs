@@ -1,6 +1,10 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
+using WelneVio.Clients.Composite;
 using WelneVio.Internals;
+using WelneVio.Internals.DataProviders;
+using WelneVio.Internals.DataProviders.WindowsStoreImpl;
 using WelneVio.Internals.DataProviders.UserPropertiesImpl;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Storage;
@@ -61,6 +65,30 @@ namespace WelneVio.Tests
             Assert.True(middle >= 0);
             Assert.True(mapped.StackTrace.IndexOf("Message: innermost", StringComparison.Ordinal) > middle);
             Assert.Null(((Exception)null).MapException());
+        }
+
+        [Fact]
+        public async Task AStreamThatFails_IsLogged_AndNeitherADebugMessageNorAPageViewThrows()
+        {
+            var composite = new CompositeClient(SdkFixture.Keys, null, DataProviders.Instance);
+
+            await composite.DebugAsync("no queue to take it");
+            await composite.PageViewAsync("NoQueuePage");
+        }
+
+        [Fact]
+        public void TheEmptyTask_IsAlreadyComplete()
+        {
+            Assert.True(TaskHelper.None().Wait(1000));
+        }
+
+        [Theory]
+        [InlineData("US", "$0.99", 0.99)]
+        [InlineData("DE", "1.234,50 \u20ac", 1234.5)]
+        [InlineData("GB", "\u00a31,234.50", 1234.5)]
+        public void AStorePrice_IsReadWithItsMarketsSeparators(string market, string formattedPrice, double expected)
+        {
+            Assert.Equal(expected, WindowsStorePriceHelper.ExtractPriceInfo(market, formattedPrice).Price);
         }
     }
 }

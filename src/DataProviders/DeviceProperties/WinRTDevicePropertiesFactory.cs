@@ -25,6 +25,8 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                 return null;
 
             string osVerison = null;
+            // The dispatched handler is async void: its end, not RunAsync's, tells when the version is read.
+            var fetched = new TaskCompletionSource<bool>();
             await dispatcher.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
                 async () =>
                 {
@@ -36,7 +38,12 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                     {
                         osVerison = null;
                     }
+                    finally
+                    {
+                        fetched.SetResult(true);
+                    }
                 });
+            await fetched.Task;
 
             return osVerison;
         }
@@ -118,8 +125,8 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             {
                 //We start off by fetching the OS version from the Main Dispatcher
                 var t = OSVersionHelper.GetOSVersion();
-                t.Wait(200);
-                osVersion = t.Result;
+                if (t.Wait(200))
+                    osVersion = t.Result;
             }
             catch (Exception e)
             {

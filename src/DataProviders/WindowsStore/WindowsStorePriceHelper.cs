@@ -9,7 +9,10 @@ namespace WelneVio.Internals.DataProviders.WindowsStoreImpl
 {
     internal static class WindowsStorePriceHelper
     {
-        internal static readonly Regex PriceSearch = new Regex(@"\d+(?:\.\d+)*");
+        internal static readonly Regex PriceSearch = new Regex(@"\d+(?:[.,]\d+)*");
+
+        // A separator followed by exactly three digits groups thousands; any other one is the decimal point.
+        internal static readonly Regex ThousandsSeparator = new Regex(@"[.,](?=\d{3}(?!\d))");
 
         public static PriceInfo GetPrice(this ListingInformation data)
         {
@@ -40,7 +43,7 @@ namespace WelneVio.Internals.DataProviders.WindowsStoreImpl
                 {
                     return new PriceInfo
                     {
-                        Price = Double.Parse(match.Value, CultureInfo.InvariantCulture),
+                        Price = Double.Parse(ThousandsSeparator.Replace(match.Value, string.Empty).Replace(',', '.'), CultureInfo.InvariantCulture),
                         CurrencyCode = regionInfo.ISOCurrencySymbol
                     };
                 }

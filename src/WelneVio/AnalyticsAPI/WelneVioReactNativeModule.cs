@@ -68,10 +68,10 @@ namespace WelneVio
             AnalyticsClient.Initialize(Instances.Keys.ToList());
         }
 
-        internal void SessionStop(object sender, SuspendingEventArgs e)
+        internal async void SessionStop(object sender, SuspendingEventArgs e)
         {
             var deferral = e.SuspendingOperation.GetDeferral();
-            AnalyticsClient.Suspend();
+            await AnalyticsClient.Suspend();
             deferral.Complete();
         }
 

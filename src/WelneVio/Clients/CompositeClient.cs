@@ -126,13 +126,20 @@ namespace WelneVio.Clients.Composite
         /// <param name="page">The page the user is currently viewing.</param>
         public async Task PageViewAsync(string page)
         {
-            Action<InstanceClient> sendPageView = async x =>
+            Action<InstanceClient> sendPageView = x =>
             {
                 x.EnterPage(page);
                 return;
             };
 
-            await ReportingStreams.AsParallelTasks(sendPageView).ConfigureAwait(false);
+            try
+            {
+                await ReportingStreams.AsParallelTasks(sendPageView).ConfigureAwait(false);
+            }
+            catch (AggregateException agex)
+            {
+                HandleAggregateException("PageViewAsync", agex);
+            }
         }
         #endregion
 

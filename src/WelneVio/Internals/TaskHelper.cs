@@ -61,10 +61,10 @@ namespace WelneVio.Internals
     }
 
     /// <summary>
-    /// Empty object pattern for tasks - doesn't run and completes immediately.
+    /// Empty object pattern for tasks - does nothing and completes immediately.
     /// </summary>
     internal class NoTask : Task
     {
-        public NoTask(): base(() => { }) { }
+        public NoTask(): base(() => { }) { RunSynchronously(); }
     }
 }

@@ -147,7 +147,7 @@ namespace WelneVio
 			_instance._networkManager.Start();
 
 			//Restore state
-			await PersistenceManager.Instance.RestoreQueues().ConfigureAwait(false);
+			await PersistenceManager.Instance.RestoreQueues();
 			PersistenceManager.Instance.Start();
 			Instance.SetUpEvents();
 			IsInitialized = true;
@@ -167,15 +167,15 @@ namespace WelneVio
 		/// to be durable on suspend. Persist that state of the client so that it can be restored
 		/// when the app is activated.
 		/// </summary>
-		private async void SaveState()
+		private async Task SaveState()
 		{
 			try
 			{
 				await PersistenceManager.Instance.PersistQueues().ConfigureAwait(false);
 			}
-			catch (AggregateException ex)
+			catch (Exception ex)
 			{
-				InternalErrorLogging.LoggingManager.Instance.LogError("Error persisting queues to disk", ex.Flatten());
+				InternalErrorLogging.LoggingManager.Instance.LogError("Error persisting queues to disk", ex);
 			}
 		}
 
@@ -855,10 +855,10 @@ namespace WelneVio
 			ResumeInternal();
 		}
 
-		private void OnSuspendingInternal(object sender, Windows.ApplicationModel.SuspendingEventArgs suspendingEventArgs)
+		private async void OnSuspendingInternal(object sender, Windows.ApplicationModel.SuspendingEventArgs suspendingEventArgs)
 		{
 			var deferral = suspendingEventArgs.SuspendingOperation.GetDeferral();
-			SuspendInternal();
+			await SuspendInternal();
 			deferral.Complete();
 		}
 
@@ -879,23 +879,24 @@ namespace WelneVio
 			PersistenceManager.Instance.Start();
 		}
 
-		private void SuspendInternal()
+		private async Task SuspendInternal()
 		{
 			if (Instance._networkManager == null || !ChangeSuspended(true))
 				return;
 
 			Instance._client.AppSuspend();
 			Instance._client.EndSession();
-			SaveState();
+			await SaveState();
 			PersistenceManager.Instance.Stop();
 		}
 
 		/// <summary>
 		/// Suspends the pipeline once for each suspend of the app, whichever hook sees it first; nothing while no pipeline runs.
+		/// The task ends once the queues are saved to disk.
 		/// </summary>
-		internal static void Suspend()
+		internal static Task Suspend()
 		{
-			Instance.SuspendInternal();
+			return Instance.SuspendInternal();
 		}
 
 		/// <summary>

@@ -24,7 +24,8 @@ namespace WelneVio.Internals
         }
 
         /// <summary>
-        /// Task.Run implementation for resolving a collection
+        /// Task.Run implementation for resolving a collection; a failing item faults the task with an
+        /// <see cref="AggregateException"/>, which is what awaiting it then throws.
         /// </summary>
         public static Task AsParallelTasks<T>(this IEnumerable<T> collection, Action<T> invoker)
         {
@@ -33,7 +34,14 @@ namespace WelneVio.Internals
 
             var t = Task.Run(() =>
             {
-                foreach (var item in collectionItems) { invoker(item); }
+                try
+                {
+                    foreach (var item in collectionItems) { invoker(item); }
+                }
+                catch (Exception ex)
+                {
+                    throw new AggregateException(ex);
+                }
             });
 
             return t;
