@@ -68,7 +68,7 @@ namespace WelneVio.Tests
         }
 
         [Fact]
-        public async Task AStreamThatFails_IsLogged_AndNeitherADebugMessageNorAPageViewThrows()
+        public async Task AStreamThatFails_ThrowsNeitherFromADebugMessageNorFromAPageView()
         {
             var composite = new CompositeClient(SdkFixture.Keys, null, DataProviders.Instance);
 
