@@ -242,7 +242,7 @@ namespace WelneVio.Tests
             var queued = QueueFactory.GetDurableBuffer("Tests/Suspend", "msgs", 10);
             queued.Enqueue(OutboundMessageFactory.CreateOutboundMessage(new SessionEnd { ApiKey = "suspend" }, "http://127.0.0.1/suspend", "POST"));
             CoreApplication.Suspend();
-            var caretaker = QueueFactory.GetCareTaker<OutboundMessage>("Tests/Suspend", "msgs");
+            var caretaker = QueueFactory.GetCaretaker<OutboundMessage>("Tests/Suspend", "msgs");
             caretaker.Restore().Wait();
             Assert.Equal(1, caretaker.Pop().Count);
             CoreApplication.Resume();

@@ -50,7 +50,7 @@ namespace WelneVio.Tests
 
             await PersistenceManager.Instance.PersistQueues();
 
-            var caretaker = QueueFactory.GetCareTaker<OutboundMessage>("Tests/Durable", "msgs");
+            var caretaker = QueueFactory.GetCaretaker<OutboundMessage>("Tests/Durable", "msgs");
             await caretaker.Restore();
             var restored = QueueFactory.GetBuffer<OutboundMessage>();
             restored.RestoreState(caretaker.Pop());

@@ -32,7 +32,7 @@ namespace WelneVio.Internals
             // ToList prevents modified closure bug
             var collectionItems = collection as List<T> ?? collection.ToList();
 
-            var t = Task.Run(() =>
+            return Task.Run(() =>
             {
                 try
                 {
@@ -43,8 +43,6 @@ namespace WelneVio.Internals
                     throw new AggregateException(ex);
                 }
             });
-
-            return t;
         }
     }
 }

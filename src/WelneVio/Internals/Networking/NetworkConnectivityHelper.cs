@@ -39,7 +39,7 @@ namespace WelneVio.Internals.Networking
                             return NetworkConnectivity.Disconnected; //NOTE: This is what we want to report to welnevio, it's much less confusing for us and our users.
 
                         case NetworkConnectivityLevel.InternetAccess:
-                            return IdentityNetworkDevice(profile.NetworkAdapter.IanaInterfaceType);
+                            return IdentifyNetworkDevice(profile.NetworkAdapter.IanaInterfaceType);
 
                         default:
                             return NetworkConnectivity.None;
@@ -54,7 +54,7 @@ namespace WelneVio.Internals.Networking
             }
         }
 
-        internal static NetworkConnectivity IdentityNetworkDevice(uint ianaInterfaceId)
+        internal static NetworkConnectivity IdentifyNetworkDevice(uint ianaInterfaceId)
         {
             switch (ianaInterfaceId)
             {

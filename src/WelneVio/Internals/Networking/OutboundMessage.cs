@@ -50,7 +50,7 @@ namespace WelneVio.Internals.Networking
         /// </summary>
         public void AttemptFailed()
         {
-            if(Attempts >= (int)NetworkConstants.MaxRetries)
+            if(Attempts >= NetworkConstants.MaxRetries)
                 return;
             Attempts = Attempts + 1;
             LastDeliveryAttempt = DataProviders.DataProviders.Instance.DateTimeFactory.GetUtcDateTime();
@@ -58,7 +58,7 @@ namespace WelneVio.Internals.Networking
 
         public bool IsPoisoned
         {
-            get { return Attempts >= (int) NetworkConstants.MaxRetries; }
+            get { return Attempts >= NetworkConstants.MaxRetries; }
         }
     }
 }

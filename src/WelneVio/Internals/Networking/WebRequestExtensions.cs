@@ -19,8 +19,7 @@ namespace WelneVio.Internals.Networking
         
         public static async Task<WebResponse> GetResponseAsync(this WebRequest request)
         {
-            var response = await request.GetResponseAsync().ConfigureAwait(continueOnCapturedContext: false);
-            return response;
+            return await request.GetResponseAsync().ConfigureAwait(continueOnCapturedContext: false);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace WelneVio.Internals.OptOut
         /// </returns>
         Task<bool> IsOptedOut();
 
-        Task<bool> IsUnsuscribed();
+        Task<bool> IsUnsubscribed();
         void SetOptOut(bool isOptOut);
     }
 }

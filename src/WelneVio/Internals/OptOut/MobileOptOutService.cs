@@ -47,7 +47,7 @@ namespace WelneVio.Internals.OptOut
 
         }
 
-        public async Task<bool> IsUnsuscribed()
+        public async Task<bool> IsUnsubscribed()
         {
             if (!_isLoaded || _cachedPreferences == null)
             {

@@ -49,7 +49,7 @@ namespace WelneVio.Internals.Queuing
                 heap = new ConcurrentBinaryHeap<OutboundMessage, TPriority>(capacity, defaultPriority);
             }
 
-            var caretaker = GetCareTaker<OutboundMessage>(folderName, fileName);
+            var caretaker = GetCaretaker<OutboundMessage>(folderName, fileName);
 
             PersistenceManager.Instance.RegisterCaretaker(heap, caretaker);
 
@@ -78,13 +78,13 @@ namespace WelneVio.Internals.Queuing
                 throw new ArgumentNullException("folderName", "Cannot have a null folder or file name");
 
             var buffer = new ConcurrentCircularBuffer<OutboundMessage>(capacity);
-            var caretaker = GetCareTaker<OutboundMessage>(folderName, fileName);
+            var caretaker = GetCaretaker<OutboundMessage>(folderName, fileName);
             PersistenceManager.Instance.RegisterCaretaker(buffer, caretaker);
             return buffer;
 
         }
 
-        internal static Caretaker<T> GetCareTaker<T>(string folderName, string fileName, int capacity = 1)
+        internal static Caretaker<T> GetCaretaker<T>(string folderName, string fileName, int capacity = 1)
         {
             return new Caretaker<T>(folderName, fileName, capacity);
         }

@@ -107,7 +107,6 @@ namespace WelneVio.Internals.Storage
         {
             try
             {
-                var directory = ApplicationData.Current.LocalFolder;
                 var storageFolder = await EnsureFolderPathExists(folder).ConfigureAwait(false);
                 await storageFolder.DeleteAsync(StorageDeleteOption.PermanentDelete);               
             }

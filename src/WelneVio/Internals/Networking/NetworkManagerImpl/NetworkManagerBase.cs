@@ -34,7 +34,7 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
         internal abstract void SuspendInternal();
 
         protected NetworkManagerBase(IPriorityQueue<OutboundMessage, int> priorityQueue, ICircularBuffer<OutboundMessage> outboundMessages, INetworkSender sender)
-            : this(NetworkConstants.PollingInterval, 5, priorityQueue, outboundMessages, sender)
+            : this(NetworkConstants.PollingInterval, NetworkConstants.OutboundMessageBatchSize, priorityQueue, outboundMessages, sender)
         {
                 
         }

@@ -7,7 +7,7 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
     {
         public static INetworkManager GetNetworkManager(ICircularBuffer<OutboundMessage> messageQueue, IPriorityQueue<OutboundMessage, int> retryQueue = null)
         {
-            var queue = retryQueue ?? QueueFactory.GetPriorityQueue<OutboundMessage, int>(100);
+            var queue = retryQueue ?? QueueFactory.GetPriorityQueue<OutboundMessage, int>(QueueFactory.DEFAULT_QUEUE_CAPACITY);
             return new WinRTNetworkManager(queue, messageQueue, NetworkSenderFactory.GetNetworkSender());
         }
     }

@@ -115,10 +115,10 @@ namespace WelneVio.Internals.Queuing.Durability
 
         public async Task RestoreQueues()
         {
-            foreach (var TupleQueue in Caretakers)
+            foreach (var entry in Caretakers)
             {
-                var queue = TupleQueue.Item1;
-                var caretaker = TupleQueue.Item2;
+                var queue = entry.Item1;
+                var caretaker = entry.Item2;
                 if (!caretaker.IsRestored)
                 {
                     await caretaker.Restore();    
@@ -142,13 +142,13 @@ namespace WelneVio.Internals.Queuing.Durability
                 IsPersisting = true;
 
                 // Get a snapshot of all of the queues in the caretaker list - persist them at the same time on separate threads
-                var caretakers = new List<Task>();
-                foreach (var TupleQueue in Caretakers)
+                var persistTasks = new List<Task>();
+                foreach (var entry in Caretakers)
                 {
-                    var queue = TupleQueue.Item1;
-                    var caretaker = TupleQueue.Item2;
+                    var queue = entry.Item1;
+                    var caretaker = entry.Item2;
                     
-                    caretakers.Add(Task.Run(async () =>
+                    persistTasks.Add(Task.Run(async () =>
                     {
                         var memento = queue.SaveState();
                         if (memento.Count == 0)
@@ -169,7 +169,7 @@ namespace WelneVio.Internals.Queuing.Durability
                 try
                 {
                     // Wait for all persistence operations to complete
-                    await Task.WhenAll(caretakers.ToArray());
+                    await Task.WhenAll(persistTasks.ToArray());
                 }
                 catch (Exception ex)
                 {

@@ -1,4 +1,5 @@
 using WelneVio.Internals.InternalErrorLogging;
+using WelneVio.Internals.Networking;
 using System.IO;
 using System.Linq.Expressions;
 using System.Runtime.Serialization.Json;
@@ -17,7 +18,7 @@ namespace WelneVio.Internals.Storage.Serialization
 
         public string HttpContentType
         {
-            get { return "application/json"; }
+            get { return NetworkConstants.JsonHttpContentType; }
         }
 
         public void Serialize(Stream stream, T obj)
@@ -27,8 +28,7 @@ namespace WelneVio.Internals.Storage.Serialization
 
         public T Deserialize(Stream stream)
         {
-            var obj = (T)_jsonSerializer.ReadObject(stream);
-            return obj;
+            return (T)_jsonSerializer.ReadObject(stream);
         }
     }
 }

@@ -6,9 +6,9 @@ using WelneVio.Internals.Storage.Serialization;
 
 namespace WelneVio.Internals.Networking.NetworkSenderImpl
 {
-    class GzipHttpClientNetworkSenderImpl : HttpClientNetworkSender
+    class GzipHttpClientNetworkSender : HttpClientNetworkSender
     {
-        public GzipHttpClientNetworkSenderImpl(HttpClient client)
+        public GzipHttpClientNetworkSender(HttpClient client)
             : base(client)
         { }
 
