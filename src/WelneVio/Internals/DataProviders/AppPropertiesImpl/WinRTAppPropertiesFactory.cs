@@ -29,7 +29,7 @@ namespace WelneVio.Internals.DataProviders.AppPropertiesImpl
             catch (Exception e)
             {
                 ErrorLogger.LogError("Unable to capture HomeGeographicRegion", e);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 

@@ -17,26 +17,26 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
     internal static class OSVersionHelper
     {
         const string OSVersionRegex = "(?<=Windows NT )([0-9]\\.[0-9]((\\.[0-9])*)?)";
-        static readonly Regex R = new Regex("(?<=Windows NT )([0-9]\\.[0-9]((\\.[0-9])*)?)");
+        static readonly Regex OSVersionSearch = new Regex(OSVersionRegex);
         internal static async Task<string> GetOSVersion()
         {
-            var dispatcher = CoreApplication.MainView.CoreWindow;
-            if (dispatcher == null)
+            var coreWindow = CoreApplication.MainView.CoreWindow;
+            if (coreWindow == null)
                 return null;
 
-            string osVerison = null;
+            string osVersion = null;
             // The dispatched handler is async void: its end, not RunAsync's, tells when the version is read.
             var fetched = new TaskCompletionSource<bool>();
-            await dispatcher.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
+            await coreWindow.Dispatcher.RunAsync(CoreDispatcherPriority.Normal,
                 async () =>
                 {
                     try
                     {
-                        osVerison = await GetOSVersionInternal();
+                        osVersion = await GetOSVersionInternal();
                     }
                     catch (Exception)
                     {
-                        osVerison = null;
+                        osVersion = null;
                     }
                     finally
                     {
@@ -45,7 +45,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                 });
             await fetched.Task;
 
-            return osVerison;
+            return osVersion;
         }
 
         static Task<string> GetOSVersionInternal()
@@ -62,7 +62,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             {
                 try
                 {
-                    var match = R.Match(e.Value);
+                    var match = OSVersionSearch.Match(e.Value);
                     var version = match.Value;
                     taskCompletionSource.SetResult(version);
                 }
@@ -156,7 +156,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch(Exception e)
             {
                 ErrorLogger.LogError("Error attempting to DPI for WinRT", e);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 
@@ -166,7 +166,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             {
                 if (Window.Current == null)
                 {
-                    return "Unknown";
+                    return Constants.UnknownValue;
                 }
                 
                 var bounds = Window.Current.Bounds;
@@ -175,7 +175,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch(Exception e)
             {
                 ErrorLogger.LogError("Error attempting to capture screen resolution for WinRT", e);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 

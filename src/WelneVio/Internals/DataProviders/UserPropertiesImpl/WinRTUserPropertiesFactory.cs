@@ -68,12 +68,12 @@ namespace WelneVio.Internals.DataProviders.UserPropertiesImpl
                         return firstHostName.CanonicalName;
                 }
                               
-                return "Disconnected";
+                return Constants.Disconnected;
             }
             catch (Exception e)
             {
                 ErrorLogger.LogError("Encountered error when attempting to resolve IP address", e);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 

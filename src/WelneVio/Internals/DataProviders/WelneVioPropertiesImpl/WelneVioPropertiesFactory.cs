@@ -10,12 +10,10 @@ namespace WelneVio.Internals.DataProviders.WelneVioPropertiesImpl
 
         public WelneVioProperties GetWelneVioProperties()
         {
-            var props = new WelneVioProperties()
+            return new WelneVioProperties()
             {
                 SdkVersion = _versionNumberCache.Value
             };
-
-            return props;
         }
 
         public string GetSdkVersion()
