@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using WelneVio.Clients.Instance;
 using WelneVio.Internals;
-using LogEntry = WelneVio.MKLog;
-using SeverityLevel = WelneVio.LogLevel;
 
 #if DEBUG
 
@@ -146,7 +144,7 @@ namespace WelneVio.Clients.Composite
         #region Logging methods
 
         /// <summary>
-        ///     Records a single fatal <see cref="LogEntry" />
+        ///     Records a single fatal <see cref="MKLog" />
         /// </summary>
         /// <param name="message">The message we're recording to Jenkins.</param>
         /// <param name="exception">The <see cref="Exception" /> we're associating with this entry, if any.</param>
@@ -155,7 +153,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var log = LogEntry.CreateEntry(SeverityLevel.Fatal, message, exception, state, IsSanitized);
+                var log = MKLog.CreateEntry(LogLevel.Fatal, message, exception, state, IsSanitized);
                 Log(log);
             }
             catch (Exception ex) //catch any unhandled exceptions
@@ -205,37 +203,37 @@ namespace WelneVio.Clients.Composite
         }
 
         /// <summary>
-        ///     Records a general <see cref="LogEntry" /> to Jenkins synchronously.
+        ///     Records a general <see cref="MKLog" /> to Jenkins synchronously.
         /// </summary>
         /// <param name="message">The message we're recording to Jenkins.</param>
         /// <param name="exception">The <see cref="Exception" /> we're associating with this entry, if any.</param>
         /// <param name="state">Additional state data we wish to record along with this entry.</param>
         public void Log(string message, Exception exception = null, IDictionary<string, string> state = null)
         {
-            var log = LogEntry.CreateEntry(SeverityLevel.Info, message, exception, state, IsSanitized);
+            var log = MKLog.CreateEntry(LogLevel.Info, message, exception, state, IsSanitized);
             Log(log);
         }
 
         /// <summary>
-        ///     Records a <see cref="Exceptions.LogEntry" /> at a specific
-        ///     <see cref="WelneVio.Internals.SeverityLevel" />
+        ///     Records a <see cref="MKLog" /> at a specific
+        ///     <see cref="LogLevel" />
         ///     synchronously.
         /// </summary>
         /// <param name="logLevel">The log level.</param>
         /// <param name="message">The message we're recording to Jenkins.</param>
         /// <param name="exception">The <see cref="Exception" /> we're associating with this entry, if any.</param>
         /// <param name="state">Additional state data we wish to record along with this entry.</param>
-        public void Log(SeverityLevel logLevel, string message, Exception exception = null, IDictionary<string, string> state = null)
+        public void Log(LogLevel logLevel, string message, Exception exception = null, IDictionary<string, string> state = null)
         {
-            var log = LogEntry.CreateEntry(logLevel, message, exception, state, IsSanitized);
+            var log = MKLog.CreateEntry(logLevel, message, exception, state, IsSanitized);
             Log(log);
         }
 
         /// <summary>
-        ///     Record a <see cref="LogEntry" /> asynchronously.
+        ///     Record a <see cref="MKLog" /> asynchronously.
         /// </summary>
         /// <param name="log">The log we want to record.</param>
-        public async Task LogAsync(LogEntry log)
+        public async Task LogAsync(MKLog log)
         {
             try
             {
@@ -248,10 +246,10 @@ namespace WelneVio.Clients.Composite
         }
 
         /// <summary>
-        ///     Record a <see cref="LogEntry" /> synchronously.
+        ///     Record a <see cref="MKLog" /> synchronously.
         /// </summary>
         /// <param name="log">The log we want to record</param>
-        public async void Log(LogEntry log)
+        public async void Log(MKLog log)
         {
             await LogAsync(log);
         }

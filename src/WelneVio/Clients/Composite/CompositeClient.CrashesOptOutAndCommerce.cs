@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading.Tasks;
-using IInAppProduct = WelneVio.InAppPurchase;
-using ITrialProduct = WelneVio.TrialConversion;
 
 namespace WelneVio.Clients.Composite
 {
@@ -150,7 +148,7 @@ namespace WelneVio.Clients.Composite
         /// Reports a completed in-app purchase on every reporting stream.
         /// </summary>
         /// <param name="purchase">The product that was purchaseed.</param>
-        public async void InAppPurchaseComplete(IInAppProduct purchase)
+        public async void InAppPurchaseComplete(InAppPurchase purchase)
         {
             await InAppPurchaseCompleteAsync(purchase).ConfigureAwait(false);
         }
@@ -159,7 +157,7 @@ namespace WelneVio.Clients.Composite
         /// Reports a completed trial conversion on every reporting stream.
         /// </summary>
         /// <param name="purchase">The product that was purchaseed.</param>
-        public async void TrialConversionComplete(ITrialProduct purchase)
+        public async void TrialConversionComplete(TrialConversion purchase)
         {
             await TrialConversionCompleteAsync(purchase).ConfigureAwait(false);
         }
@@ -171,7 +169,7 @@ namespace WelneVio.Clients.Composite
         /// </summary>
         /// <param name="purchase">The product that was purchaseed.</param>
         /// <returns>AsyncTask</returns>
-        public async Task InAppPurchaseCompleteAsync(IInAppProduct purchase)
+        public async Task InAppPurchaseCompleteAsync(InAppPurchase purchase)
         {
             try
             {
@@ -189,7 +187,7 @@ namespace WelneVio.Clients.Composite
         /// </summary>
         /// <param name="purchase">The product that was purchaseed.</param>
         /// <returns>AsyncTask</returns>
-        public async Task TrialConversionCompleteAsync(ITrialProduct purchase)
+        public async Task TrialConversionCompleteAsync(TrialConversion purchase)
         {
             try
             {

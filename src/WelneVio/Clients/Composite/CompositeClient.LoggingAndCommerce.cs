@@ -21,10 +21,8 @@ namespace WelneVio.Clients.Composite
         /// </summary>
         public async Task FlushAsync()
         {
-            var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Flush());
-
-            await tasks.ConfigureAwait(false);
+            await ReportingStreams.Where(x => x.Subscribed)
+                .AsParallelTasks(x => x.Flush()).ConfigureAwait(false);
         }
 
         /// <summary>
@@ -44,10 +42,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task DebugAsync(string message)
         {
-            var msg = message;
-
             var tasks = ReportingStreams
-                .AsParallelTasks(x => x.Debug(msg));
+                .AsParallelTasks(x => x.Debug(message));
 
             try { await tasks; }
             catch (AggregateException ax) { HandleAggregateException("DebugAsync", ax); }
@@ -61,11 +57,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task DebugAsync(string message, IDictionary<string, string> state)
         {
-            var msg = message;
-            var stt = state;
-
             var tasks = ReportingStreams
-                .AsParallelTasks(x => x.Debug(msg, stt));
+                .AsParallelTasks(x => x.Debug(message, state));
 
             try { await tasks; }
             catch (AggregateException ax) { HandleAggregateException("DebugAsync", ax); }
@@ -79,11 +72,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task DebugAsync(string message, Exception exception)
         {
-            var msg = message;
-            var exc = exception;
-
             var tasks = ReportingStreams
-                .AsParallelTasks(x => x.Debug(msg, exc));
+                .AsParallelTasks(x => x.Debug(message, exception));
 
             try { await tasks; }
             catch (AggregateException ax) { HandleAggregateException("DebugAsync", ax); }
@@ -98,12 +88,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task DebugAsync(string message, Exception exception, IDictionary<string, string> state)
         {
-            var msg = message;
-            var stt = state;
-            var exc = exception;
-
             var tasks = ReportingStreams
-                .AsParallelTasks(x => x.Debug(msg, exc, stt));
+                .AsParallelTasks(x => x.Debug(message, exception, state));
 
             try { await tasks; }
             catch (AggregateException ax) { HandleAggregateException("DebugAsync", ax); }
@@ -157,10 +143,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task ErrorAsync(string message)
         {
-            var msg = message;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Error(msg));
+                .AsParallelTasks(x => x.Error(message));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("ErrorAsync", ax); }
@@ -174,11 +158,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task ErrorAsync(string message, IDictionary<string, string> state)
         {
-            var msg = message;
-            var stt = state;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Error(msg, stt));
+                .AsParallelTasks(x => x.Error(message, state));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("ErrorAsync", ax); }
@@ -192,11 +173,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task ErrorAsync(string message, Exception exception)
         {
-            var msg = message;
-            var exc = exception;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Error(msg, exc));
+                .AsParallelTasks(x => x.Error(message, exception));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("ErrorAsync", ax); }
@@ -211,12 +189,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task ErrorAsync(string message, Exception exception, IDictionary<string, string> state)
         {
-            var msg = message;
-            var stt = state;
-            var exc = exception;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Error(msg, exc, stt));
+                .AsParallelTasks(x => x.Error(message, exception, state));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("ErrorAsync", ax); }
@@ -324,14 +298,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task PurchaseAsync(string orderId, string itemCode, string category, decimal totalCharged, int quantity)
         {
-            var oI = orderId;
-            var iC = itemCode;
-            var c = category;
-            var tC = totalCharged;
-            var q = quantity;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Purchase(oI, iC, c, tC, q));
+                .AsParallelTasks(x => x.Purchase(orderId, itemCode, category, totalCharged, quantity));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("PurchaseAsync", ax); }
@@ -349,15 +317,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task PurchaseAsync(string orderId, string itemCode, string category, decimal totalCharged, int quantity, IDictionary<string, string> state)
         {
-            var oI = orderId;
-            var iC = itemCode;
-            var c = category;
-            var tC = totalCharged;
-            var q = quantity;
-            var st = state;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Purchase(oI, iC, c, tC, q, st));
+                .AsParallelTasks(x => x.Purchase(orderId, itemCode, category, totalCharged, quantity, state));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("PurchaseAsync", ax); }
@@ -374,14 +335,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task PurchaseAsync(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping)
         {
-            var oI = orderId;
-            var a = affiliation;
-            var tC = totalCharged;
-            var t = tax;
-            var c = shipping;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Purchase(oI, a, tC, t, c));
+                .AsParallelTasks(x => x.Purchase(orderId, affiliation, totalCharged, tax, shipping));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("PurchaseAsync", ax); }
@@ -399,15 +354,8 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task PurchaseAsync(string orderId, string affiliation, decimal totalCharged, decimal tax, decimal shipping, IDictionary<string, string> state)
         {
-            var oI = orderId;
-            var a = affiliation;
-            var tC = totalCharged;
-            var t = tax;
-            var c = shipping;
-            var st = state;
-
             var tasks = ReportingStreams.Where(x => x.Subscribed)
-                .AsParallelTasks(x => x.Purchase(oI, a, tC, t, c, st));
+                .AsParallelTasks(x => x.Purchase(orderId, affiliation, totalCharged, tax, shipping, state));
 
             try { await tasks.ConfigureAwait(false); }
             catch (AggregateException ax) { HandleAggregateException("PurchaseAsync", ax); }

@@ -7,7 +7,6 @@ namespace WelneVio.Clients.Composite
     using System.Runtime.CompilerServices;
     using System.Threading.Tasks;
     using WelneVio;
-    using PageOrientation = WelneVio.DeviceOrientation;
     using Windows.ApplicationModel;
     using Windows.Foundation.Collections;
     using Windows.UI.Xaml;
@@ -35,7 +34,7 @@ namespace WelneVio.Clients.Composite
             }
         }
 
-        public async void OrientationChanged(string page, PageOrientation orientation)
+        public async void OrientationChanged(string page, DeviceOrientation orientation)
         {
             if (this.Client != null)
             {

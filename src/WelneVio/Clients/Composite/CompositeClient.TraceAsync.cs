@@ -20,8 +20,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var tasks = this.ReportingStreams.AsParallelTasks(x => x.Trace(message));
-                await tasks;
+                await this.ReportingStreams.AsParallelTasks(x => x.Trace(message));
             }
             catch (AggregateException ex)
             {
@@ -33,8 +32,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var tasks = this.ReportingStreams.AsParallelTasks(x => x.Trace(message, state));
-                await tasks;
+                await this.ReportingStreams.AsParallelTasks(x => x.Trace(message, state));
             }
             catch (AggregateException ex)
             {
@@ -46,8 +44,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var tasks = this.ReportingStreams.AsParallelTasks(x => x.Trace(message, exception));
-                await tasks;
+                await this.ReportingStreams.AsParallelTasks(x => x.Trace(message, exception));
             }
             catch (AggregateException ex)
             {
@@ -59,8 +56,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var tasks = this.ReportingStreams.AsParallelTasks(x => x.Trace(message, exception, state));
-                await tasks;
+                await this.ReportingStreams.AsParallelTasks(x => x.Trace(message, exception, state));
             }
             catch (AggregateException ex)
             {
@@ -76,8 +72,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                var tasks = this.ReportingStreams.AsParallelTasks(x => x.Info(message, state));
-                await tasks;
+                await this.ReportingStreams.AsParallelTasks(x => x.Info(message, state));
             }
             catch (AggregateException ex)
             {

@@ -25,7 +25,7 @@ namespace WelneVio.Clients.Composite
     {
         #region Internal members
 
-        internal readonly DataProviders DataProvider;
+        internal readonly DataProviders DataProviders;
 
         internal readonly ICircularBuffer<OutboundMessage> MessageQueue;
 
@@ -66,7 +66,7 @@ namespace WelneVio.Clients.Composite
             ApiKeys = new List<string>(apiKeys);
             ReportingStreams = new List<InstanceClient>(apiKeys.Count);
             MessageQueue = outboundMessageQueue;
-            DataProvider = dataProviders;
+            DataProviders = dataProviders;
             CreateReportingStreams();
         }
 
@@ -74,7 +74,7 @@ namespace WelneVio.Clients.Composite
         {
             foreach (var apiKey in ApiKeys)
             {
-                ReportingStreams.Add(new InstanceClient(DataProvider, MessageQueue, apiKey));
+                ReportingStreams.Add(new InstanceClient(DataProviders, MessageQueue, apiKey));
             }
         }
 
