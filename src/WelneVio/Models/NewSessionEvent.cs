@@ -55,13 +55,13 @@ namespace WelneVio.Models
             }
         }
 
-        internal static void SetParamaterValue(this NewSessionEvent sessionEvent, string key, string value)
+        internal static void SetParameterValue(this NewSessionEvent sessionEvent, string key, string value)
         {
             CreateParametersIfDoesNotExist(sessionEvent);
             sessionEvent.Parameters[key] = value;
         }
 
-        internal static void SetParamaterValue(this NewSessionEvent sessionEvent, IDictionary<string, string> values)
+        internal static void SetParameterValue(this NewSessionEvent sessionEvent, IDictionary<string, string> values)
         {
             CreateParametersIfDoesNotExist(sessionEvent);
             foreach(var item in values)

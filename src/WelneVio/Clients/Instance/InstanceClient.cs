@@ -17,9 +17,6 @@ using Windows.ApplicationModel.Store;
 using WelneVio.Models.Exceptions;
 using WelneVio.Models.Enums;
 using MKLogLevel = WelneVio.Models.Enums.MKLogLevel;
-using LogMessage = WelneVio.MKLog;
-using LogLevels = WelneVio.LogLevel;
-using ApplicationOrientations = WelneVio.DeviceOrientation;
 using Windows.Foundation.Collections;
 
 namespace WelneVio.Clients.Instance
@@ -212,7 +209,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueSessionStart(NewSession newSession)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(newSession,
-                    NetworkConstants.CreateNewSessionUri, "POST");
+                    NetworkConstants.CreateNewSessionUri, NetworkConstants.CreateNewSessionHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -220,7 +217,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueSessionEnd(SessionEnd sessionEnd)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(sessionEnd,
-                                NetworkConstants.EndOpenSessionUri, "POST");
+                                NetworkConstants.EndOpenSessionUri, NetworkConstants.EndOpenSessionHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -228,7 +225,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueSessionEvent(NewSessionEvent newSessionEvent)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(newSessionEvent,
-                NetworkConstants.CreateSessionEventUri, "POST");
+                NetworkConstants.CreateSessionEventUri, NetworkConstants.CreateSessionEventHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -236,7 +233,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueCommercialTransaction(NewCommercialTransaction newCommercialTransaction)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(newCommercialTransaction,
-                NetworkConstants.CreateCommercialTransactionUri, "POST");
+                NetworkConstants.CreateCommercialTransactionUri, NetworkConstants.CreateCommercialTransactionHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -244,7 +241,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueLogMessage(NewLogMessage newLogMessage)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(newLogMessage,
-                NetworkConstants.CreateLogMessageUri, "POST");
+                NetworkConstants.CreateLogMessageUri, NetworkConstants.CreateLogMessageHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -252,7 +249,7 @@ namespace WelneVio.Clients.Instance
         internal void QueueOptOut(NewOptOut newOptOut)
         {
             var outboundMessage = OutboundMessageFactory.CreateOutboundMessage(newOptOut,
-                NetworkConstants.CreateOptOutUri, "POST");
+                NetworkConstants.CreateOptOutUri, NetworkConstants.CreateOptOutHttpMethod);
 
             QueueMessageCore(outboundMessage);
         }
@@ -331,12 +328,12 @@ namespace WelneVio.Clients.Instance
             //necessary to populate the Session ID
             lastChanceException.SessionId = SessionId;
 
-            var uniqueIdentifier = string.Format("{0}-{1}", "CrashDump", ApiKey);
+            var uniqueIdentifier = string.Format("{0}-{1}", Constants.LastChanceExceptionFile, ApiKey);
       
             try
             {
                 var crashFiles = FileStoreFactory.GetFileStore<LastChanceExceptionRecord>();
-                await crashFiles.WriteToFile("AppCrashes", uniqueIdentifier, lastChanceException).ConfigureAwait(false);                
+                await crashFiles.WriteToFile(Constants.LastChanceExceptionsFolder, uniqueIdentifier, lastChanceException).ConfigureAwait(false);                
             }
             catch (Exception ex)
             {
@@ -350,19 +347,19 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public async void ReportLastChanceExceptions()
         {
-            var uniqueIdentifier = string.Format("{0}-{1}", "CrashDump", ApiKey);
+            var uniqueIdentifier = string.Format("{0}-{1}", Constants.LastChanceExceptionFile, ApiKey);
             var crashFiles = FileStoreFactory.GetFileStore<LastChanceExceptionRecord>();
 
-            var exists = await crashFiles.FileExists("AppCrashes", uniqueIdentifier).ConfigureAwait(false);
+            var exists = await crashFiles.FileExists(Constants.LastChanceExceptionsFolder, uniqueIdentifier).ConfigureAwait(false);
             if (exists)
             {
-                var lastException = await crashFiles.ReadFromFile("AppCrashes", uniqueIdentifier).ConfigureAwait(false);
+                var lastException = await crashFiles.ReadFromFile(Constants.LastChanceExceptionsFolder, uniqueIdentifier).ConfigureAwait(false);
 
                 if (lastException != null)
                 {
-                    var logMessage = new LogMessage()
+                    var logMessage = new MKLog()
                     {
-                        Level = LogLevels.Fatal,
+                        Level = LogLevel.Fatal,
                         Message = "An unhandled exception occured in the app",
                         ErrorMessage = lastException.Message,
                         ErrorStackTrace = lastException.StackTrace,
@@ -372,7 +369,7 @@ namespace WelneVio.Clients.Instance
                     Log(logMessage);
 
                     //message logged so delete the crash file
-                    await crashFiles.DeleteFile("AppCrashes", uniqueIdentifier).ConfigureAwait(false);
+                    await crashFiles.DeleteFile(Constants.LastChanceExceptionsFolder, uniqueIdentifier).ConfigureAwait(false);
                 }                
             }
             
@@ -384,7 +381,7 @@ namespace WelneVio.Clients.Instance
 
         public void InAppPurchaseComplete(InAppPurchase purchase)
         {
-            var eventName = "InAppPurchaseComplete";
+            var eventName = SessionEventNameConstants.CommerceEvents.InAppPurchaseComplete;
 
             //cannot proceed with this method
             if (purchase == null ||
@@ -414,7 +411,7 @@ namespace WelneVio.Clients.Instance
 
         public void TrialConversionComplete(TrialConversion purchase)
         {
-            var eventName = "TrialConversionComplete";
+            var eventName = SessionEventNameConstants.CommerceEvents.TrialConversionComplete;
             //no conversion object, can't proceed
             if (purchase == null)
             {
@@ -455,11 +452,10 @@ namespace WelneVio.Clients.Instance
 
             var message = string.Format("Analytics Error: invalid InAppPurchase object for method {0} - ProductId and ProductName are required fields.", methodName);
               
-            var error =  new InvalidWelneVioArgumentsException(message, methodName);
-             return error;
+            return new InvalidWelneVioArgumentsException(message, methodName);
         }
 
-        internal Dictionary<string, string> GenerateMissingInAppPurchaseState(string eventName, InAppPurchase purchase)
+        internal Dictionary<string, string> GenerateMissingInAppPurchaseState(string methodName, InAppPurchase purchase)
         {
             if (purchase == null)
             {
@@ -467,9 +463,9 @@ namespace WelneVio.Clients.Instance
             }
 
             //this is how the errors will be deliverd
-            var eventInfo = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
-                {"WelneVioMethod", eventName},
+                {"WelneVioMethod", methodName},
                 {"InAppPurchaseId", purchase.ProductId ?? "No ProductId provided"},
                 {"InAppPurchaseName", purchase.ProductName ?? "No ProductName provided"},
                 {"ConnectionType", DataProviders.DevicePropertiesFactory.GetNetworkConnectivity().ToString()},
@@ -477,7 +473,6 @@ namespace WelneVio.Clients.Instance
                 {"DefaultCommerceEngine",  Constants.DefaultCommerceEngine},
                 { "ErrorDescription", string.Format("This error is caused when you fail to provide all of the required properties on an InAppPurchase object. ProductId and ProductName are required.")}
             };
-            return eventInfo;
         }
 
         private void ProcessInAppPurchaseSessionEvent(string eventName, InAppPurchase purchase)
@@ -492,13 +487,13 @@ namespace WelneVio.Clients.Instance
             }
 
             var sessionEvent = CreateSessionEvent(eventName, SessionEventType.Commerce);
-            sessionEvent.SetMetaDataValue("InAppPurchaseId", purchase.ProductId);
-            sessionEvent.SetMetaDataValue("InAppPurchaseName", purchase.ProductName);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.InAppPurchaseId, purchase.ProductId);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.InAppPurchaseName, purchase.ProductName);
             //use the InvariantCulture to ensure consistency in how the price is transmitted
-            sessionEvent.SetMetaDataValue("Price", purchase.Price.ToString(CultureInfo.InvariantCulture));
-            sessionEvent.SetMetaDataValue("Currency", purchase.Currency);
-            sessionEvent.SetMetaDataValue("CurrentMarket", purchase.CurrentMarket);
-            sessionEvent.SetMetaDataValue("CommerceEngine", purchase.CommerceEngine);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Price, purchase.Price.ToString(CultureInfo.InvariantCulture));
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Currency, purchase.Currency);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.CurrentMarket, purchase.CurrentMarket);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.CommerceEngine, purchase.CommerceEngine);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -512,12 +507,12 @@ namespace WelneVio.Clients.Instance
             }
 
             var sessionEvent = CreateSessionEvent(eventName, SessionEventType.Commerce);
-            sessionEvent.SetMetaDataValue("AppName", purchase.ProductName  ?? DataProviders.AppPropertiesFactory.GetAppProperties().AppName);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.AppName, purchase.ProductName  ?? DataProviders.AppPropertiesFactory.GetAppProperties().AppName);
             //use the InvariantCulture to ensure consistency in how the price is transmitted
-            sessionEvent.SetMetaDataValue("Price", purchase.Price.ToString(CultureInfo.InvariantCulture));
-            sessionEvent.SetMetaDataValue("Currency", purchase.Currency ?? RegionInfo.CurrentRegion.ISOCurrencySymbol);
-            sessionEvent.SetMetaDataValue("CurrentMarket", purchase.CurrentMarket ?? RegionInfo.CurrentRegion.TwoLetterISORegionName);
-            sessionEvent.SetMetaDataValue("CommerceEngine", purchase.CommerceEngine ?? Constants.DefaultCommerceEngine);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Price, purchase.Price.ToString(CultureInfo.InvariantCulture));
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Currency, purchase.Currency ?? RegionInfo.CurrentRegion.ISOCurrencySymbol);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.CurrentMarket, purchase.CurrentMarket ?? RegionInfo.CurrentRegion.TwoLetterISORegionName);
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.CommerceEngine, purchase.CommerceEngine ?? Constants.DefaultCommerceEngine);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -527,7 +522,7 @@ namespace WelneVio.Clients.Instance
             {
                 purchase = new TrialConversion();
             }
-            var error = GenerateMissingAppPriceInfoException(methodName, purchase);
+            var error = GenerateMissingTrialConversionInfoException(methodName, purchase);
             var errorInfo = GenerateMissingTrialConversionInfoState(methodName, purchase);
             Error(error.Message, error, errorInfo);
         }
@@ -538,47 +533,43 @@ namespace WelneVio.Clients.Instance
             var message = string.Format("Analytics Error: Unable to find pricing information for app {0} for Commerce Engine {1} for WelneVio method {2} - you can ignore this error if this app is not live in the Windows Store yet.", 
                 DataProviders.AppPropertiesFactory.GetAppProperties().AppStoreId, purchaseEngine, methodName);
               
-            var error =  new InvalidWelneVioArgumentsException(message, methodName);
-             return error;
+            return new InvalidWelneVioArgumentsException(message, methodName);
         }
 
-        internal InvalidWelneVioArgumentsException GenerateMissingAppPriceInfoException(string methodName, TrialConversion conversion)
+        internal InvalidWelneVioArgumentsException GenerateMissingTrialConversionInfoException(string methodName, TrialConversion conversion)
         {
             var message = string.Format("Analytics Error: missing required properites for method {0} - TrialConversion object cannot be null", methodName);
 
-            var error = new InvalidWelneVioArgumentsException(message, methodName);
-            return error;
+            return new InvalidWelneVioArgumentsException(message, methodName);
         }
 
-        internal Dictionary<string, string> GenerateMissingTrialConversionInfoState(string eventName, TrialConversion conversion)
+        internal Dictionary<string, string> GenerateMissingTrialConversionInfoState(string methodName, TrialConversion conversion)
         {
             //this is how the errors will be deliverd
-            var eventInfo = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
-                {"WelneVioMethod", eventName},
+                {"WelneVioMethod", methodName},
                 {"AppStoreId", DataProviders.AppPropertiesFactory.GetAppProperties().AppStoreId},
                 {"ConnectionType", DataProviders.DevicePropertiesFactory.GetNetworkConnectivity().ToString()},
                 {"Region", DataProviders.AppPropertiesFactory.GetAppProperties().Localization},
                 {"DefaultCommerceEngine",  Constants.DefaultCommerceEngine},
-                { "ErrorDescription", string.Format("This error is caused when a null TrialConversion object is passed to method {0}", eventName)}
+                { "ErrorDescription", string.Format("This error is caused when a null TrialConversion object is passed to method {0}", methodName)}
             };
-            return eventInfo;
         }
 
 
-        internal Dictionary<string, string> GenerateMissingTrialConversionInfoState(string eventName)
+        internal Dictionary<string, string> GenerateMissingAppPriceInfoState(string methodName)
         {
             //this is how the errors will be deliverd
-            var eventInfo = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
-                {"WelneVioMethod", eventName},
+                {"WelneVioMethod", methodName},
                 {"AppStoreId", DataProviders.AppPropertiesFactory.GetAppProperties().AppStoreId},
                 {"ConnectionType", DataProviders.DevicePropertiesFactory.GetNetworkConnectivity().ToString()},
                 {"Region", DataProviders.AppPropertiesFactory.GetAppProperties().Localization},
                 {"DefaultCommerceEngine",  Constants.DefaultCommerceEngine},
                 { "ErrorDescription", string.Format("This error can be caused when a new app isn't discoverable in the {0} yet or isn't available in this user's region. Can also be caused by lack of network connectivity issues to the {0}", Constants.DefaultCommerceEngine)}
             };
-            return eventInfo;
         }
 
         #endregion
@@ -769,25 +760,25 @@ namespace WelneVio.Clients.Instance
             ProcessLogMessage(logMessage);
         }
 
-        public void Log(LogMessage log)
+        public void Log(MKLog log)
         {
             MKLogLevel level;
 
             switch (log.Level)
             {
-                case LogLevels.Error:
+                case LogLevel.Error:
                     level = MKLogLevel.Error;
                     break;
-                case LogLevels.Debug:
+                case LogLevel.Debug:
                     level = MKLogLevel.Debug;
                     break;
-                case LogLevels.Fatal:
+                case LogLevel.Fatal:
                     level = MKLogLevel.Critical;
                     break;
-                case LogLevels.Info:
+                case LogLevel.Info:
                     level = MKLogLevel.Info;
                     break;
-                case LogLevels.Trace:
+                case LogLevel.Trace:
                     level = MKLogLevel.Trace;
                     break;
                 default:
@@ -836,7 +827,7 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void AppStart()
         {
-            var sessionEvent = CreateSessionEvent("AppStart", SessionEventType.LifeCycle);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.LifeCycleEvents.AppStart, SessionEventType.LifeCycle);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -845,7 +836,7 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void AppSuspend()
         {
-            var sessionEvent = CreateSessionEvent("AppSuspend", SessionEventType.LifeCycle);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.LifeCycleEvents.AppSuspend, SessionEventType.LifeCycle);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -854,7 +845,7 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void AppExit()
         {
-            var sessionEvent = CreateSessionEvent("AppExit", SessionEventType.LifeCycle);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.LifeCycleEvents.AppExit, SessionEventType.LifeCycle);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -863,7 +854,7 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         public void AppResume()
         {
-            var sessionEvent = CreateSessionEvent("AppResume", SessionEventType.LifeCycle);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.LifeCycleEvents.AppResume, SessionEventType.LifeCycle);
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -876,7 +867,7 @@ namespace WelneVio.Clients.Instance
             if(string.IsNullOrEmpty(page))
             return;
 
-            var sessionEvent = CreateSessionEvent("PageEnter", SessionEventType.Navigation);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.NavigationEvents.PageEnter, SessionEventType.Navigation);
             sessionEvent.PageName = page;
             ProcessSessionEvent(sessionEvent);
         }
@@ -890,7 +881,7 @@ namespace WelneVio.Clients.Instance
             if (string.IsNullOrEmpty(page))
                 return;
 
-            var sessionEvent = CreateSessionEvent("PageExit", SessionEventType.Navigation);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.NavigationEvents.PageExit, SessionEventType.Navigation);
             sessionEvent.PageName = page;
             ProcessSessionEvent(sessionEvent);
         }
@@ -900,11 +891,11 @@ namespace WelneVio.Clients.Instance
         /// </summary>
         /// <param name="page"></param>
         /// <param name="orientation"></param>
-        public void OrientationChanged(string page, ApplicationOrientations orientation)
+        public void OrientationChanged(string page, DeviceOrientation orientation)
         {
-            var sessionEvent = CreateSessionEvent("OrientationChanged", SessionEventType.Navigation);
+            var sessionEvent = CreateSessionEvent(SessionEventNameConstants.NavigationEvents.OrientationChanged, SessionEventType.Navigation);
             sessionEvent.PageName = page;
-            sessionEvent.SetMetaDataValue("Orientation", orientation.ToString());
+            sessionEvent.SetMetaDataValue(SessionEventNameConstants.MetaDataKeys.Orientation, orientation.ToString());
             ProcessSessionEvent(sessionEvent);
         }
 
@@ -939,7 +930,7 @@ namespace WelneVio.Clients.Instance
             }
 
             var sessionEvent = CreateSessionEvent(eventName, SessionEventType.Custom);
-            sessionEvent.SetParamaterValue(parameters);
+            sessionEvent.SetParameterValue(parameters);
             ProcessSessionEvent(sessionEvent);
         }
 
