@@ -32,7 +32,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -50,7 +50,7 @@ namespace WelneVio
             log.Message = message;
             log.Exception = exception;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -66,7 +66,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -84,7 +84,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -101,7 +101,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -121,7 +121,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -131,7 +131,7 @@ namespace WelneVio
         /// <param name="optOut">Determines whether we're opting in or opting out of reporting metrics.</param>
         public static void OptOut(bool optOut)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.OptOut(optOut);
         }
         
@@ -141,7 +141,7 @@ namespace WelneVio
         /// <param name="frame"></param>
         public static void RegisterNavigationFrame(Frame frame)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.RegisterNavigationFrame(frame);
         }
 
@@ -153,7 +153,7 @@ namespace WelneVio
         {
             LastChanceExceptionRecord record = LastChanceExceptionLogger.LogLastChanceException("LastChanceExceptionHandler", ex.Exception);
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.LogLastChanceException(record);
         }
 
@@ -164,7 +164,7 @@ namespace WelneVio
         [Windows.Foundation.Metadata.DefaultOverload]
         public static void LogLastChanceException(MKLog log)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.LogLastChanceException(log);
         }
 
@@ -174,7 +174,7 @@ namespace WelneVio
         /// <param name="log"></param>
         public static void Log(MKLog log)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -186,7 +186,7 @@ namespace WelneVio
         /// <param name="page">The name of the page being refreshed</param>
         public static void EnterPage(string page)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.EnterPage(page);
         }
 
@@ -196,7 +196,7 @@ namespace WelneVio
         /// <param name="page">Name of the page that was exited.</param>
         public static void ExitPage(string page)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.ExitPage(page);
         }
 
@@ -208,7 +208,7 @@ namespace WelneVio
         /// <param name="orientation">The new orientation.</param>
         public static void OrientationChanged(string page, DeviceOrientation orientation)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.OrientationChanged(page, orientation);
         }
 
@@ -219,7 +219,7 @@ namespace WelneVio
         [Windows.Foundation.Metadata.DefaultOverload]
         public static void SessionEvent(string eventName)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.SessionEvent(eventName);
         }
 
@@ -230,7 +230,7 @@ namespace WelneVio
         /// <param name="parameters">key-value pairs which further describe the event.</param>
         public static void SessionEvent(string eventName, IDictionary<string, string> parameters)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.SessionEvent(eventName, parameters);
         }
 
@@ -242,7 +242,7 @@ namespace WelneVio
         [Windows.Foundation.Metadata.DefaultOverload]
         public static void SessionEvent(string eventName, PropertySet parameters)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.SessionEvent(eventName, parameters);
         }
 
@@ -257,7 +257,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -274,7 +274,7 @@ namespace WelneVio
             log.Message = message;
             log.Exception = exception;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -290,7 +290,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -307,7 +307,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -323,7 +323,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -341,7 +341,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -356,7 +356,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -373,7 +373,7 @@ namespace WelneVio
             log.Message = message;
             log.Exception = exception;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -389,7 +389,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -406,7 +406,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -422,7 +422,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -440,7 +440,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -451,7 +451,7 @@ namespace WelneVio
         {
             get
             {
-                var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+                var instance = AnalyticClientInstance.GetActiveInstance();
                 return instance.IsInitialized;
             }
         }
@@ -467,7 +467,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -484,7 +484,7 @@ namespace WelneVio
             log.Message = message;
             log.Exception = exception;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -500,7 +500,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -517,7 +517,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -533,7 +533,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -551,7 +551,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -572,14 +572,14 @@ namespace WelneVio
             Task.Factory.StartNew(() =>
             {
                 //we need to become active, initialize the system, and send the data over to native interfaces
-                var firstTime = ApplicationData.Current.LocalSettings.CreateContainer(@"WelneVio/" + WELNEVIO_VERSION, ApplicationDataCreateDisposition.Always);
+                ApplicationData.Current.LocalSettings.CreateContainer(@"WelneVio/" + WELNEVIO_VERSION, ApplicationDataCreateDisposition.Always);
 
                 foreach (var apiKey in apiKeys)
                 {
-                    WelneVioReactNativeModule.RegisterKey(apiKey);
+                    AnalyticClientInstance.RegisterKey(apiKey);
                 }
 
-                foreach (var m in WelneVioReactNativeModule.InstancesByKey)
+                foreach (var m in AnalyticClientInstance.InstancesByKey)
                 {
                     var inst = m.Value;
                     // set up the lifetime events to track session start and stop
@@ -591,7 +591,7 @@ namespace WelneVio
                     Application.Current.UnhandledException += Current_UnhandledException;
 #else
                     // handle unobserved application exceptions, log them, and then shut down 
-                    currentDomain.UnhandledException += WelneVioReactNativeModule.AppDomainUnhandledException;
+                    currentDomain.UnhandledException += AnalyticClientInstance.AppDomainUnhandledException;
 #endif
                     // Now we start the actual session - CAN ONLY DO THIS ONCE THE EVENT LISTENERS ARE REGISTERED
                     inst.StartSession();
@@ -625,7 +625,7 @@ namespace WelneVio
             log.Timestamp = DateTimeOffset.UtcNow;
             log.Message = message;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -642,7 +642,7 @@ namespace WelneVio
             log.Message = message;
             log.Exception = exception;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -658,7 +658,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -675,7 +675,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state;
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -691,7 +691,7 @@ namespace WelneVio
             log.Message = message;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -709,7 +709,7 @@ namespace WelneVio
             log.Exception = exception;
             log.State = state.ToStringDictionary();
 
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.Log(log);
         }
 
@@ -719,7 +719,7 @@ namespace WelneVio
         /// <param name="purchase"></param>
         public static void InAppPurchaseComplete(InAppPurchase purchase)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.InAppPurchaseComplete(purchase);
         }
 
@@ -729,7 +729,7 @@ namespace WelneVio
         /// <param name="purchase"></param>
         public static void TrialConversionComplete(TrialConversion purchase)
         {
-            var instance = WelneVioReactNativeModule.GetActiveMktInstance();
+            var instance = AnalyticClientInstance.GetActiveInstance();
             instance.TrialConversionComplete(purchase);
         }
     }

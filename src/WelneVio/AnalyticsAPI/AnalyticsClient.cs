@@ -51,9 +51,9 @@ namespace WelneVio
 		private AnalyticsClient(IEnumerable<string> apiKeys)
 		{
 			_messageQueue = QueueFactory.GetDurableBuffer(Constants.OutboundQueueFolder, 
-				Constants.OutboundQueueFile, 1000);
+				Constants.OutboundQueueFile, QueueFactory.DEFAULT_BUFFER_CAPACITY);
 			_retryQueue = QueueFactory.GetDurablePriorityQueue<int>(Constants.RetryQueueFolder, 
-				Constants.RetryQueueFile, 100, model => model.SecondsUntilSendable);
+				Constants.RetryQueueFile, QueueFactory.DEFAULT_QUEUE_CAPACITY, model => model.SecondsUntilSendable);
 			_client = new CompositeClient(apiKeys.ToArray(), _messageQueue, DataProviders.Instance);
 			_networkManager = NetworkManagerFactory.GetNetworkManager(_messageQueue, _retryQueue);
 		}
@@ -100,10 +100,10 @@ namespace WelneVio
 		/// <summary>
 		/// Call this optional method to report last-chance exceptions.
 		/// </summary>
-		/// <param name="ex">Eventargs for exceptions raised in Application level.</param>
-		public static void LogLastChanceException(Windows.UI.Xaml.UnhandledExceptionEventArgs ex)
+		/// <param name="args">Eventargs for exceptions raised in Application level.</param>
+		public static void LogLastChanceException(Windows.UI.Xaml.UnhandledExceptionEventArgs args)
 		{
-			LogLastChanceExceptionInternal(ex);
+			LogLastChanceExceptionInternal(args);
 
 		}
 
@@ -690,26 +690,26 @@ namespace WelneVio
 		/// <summary>
 		/// Call this optional method to report last-chance exceptions.
 		/// </summary>
-		/// <param name="ex">Eventargs for exceptions raised in Application level.</param>
+		/// <param name="args">Eventargs for exceptions raised in Application level.</param>
 		
-		internal static void LogLastChanceExceptionInternal(Windows.UI.Xaml.UnhandledExceptionEventArgs ex)
+		internal static void LogLastChanceExceptionInternal(Windows.UI.Xaml.UnhandledExceptionEventArgs args)
 		{
-			if (ex != null)
+			if (args != null)
 			{
 				try
 				{
-					var mkException = ex.Exception.MapException();
+					var mkException = args.Exception.MapException();
 					var exRecord = new LastChanceExceptionRecord
 					{
 						ExceptionType = mkException.ErrorType,
 						Message = mkException.ErrorMessage,
-						StackTrace = mkException.StackTrace ?? ex.Message
+						StackTrace = mkException.StackTrace ?? args.Message
 					};
 					Instance._client.SaveLastChanceException(exRecord);
 				}
-				catch (Exception ex2)
+				catch (Exception ex)
 				{
-					InternalErrorLogging.LoggingManager.Instance.LogError("Unable to record last chance exception on WinRT", ex2, ex);
+					InternalErrorLogging.LoggingManager.Instance.LogError("Unable to record last chance exception on WinRT", ex, args);
 				}
 			}
 		}
@@ -739,7 +739,7 @@ namespace WelneVio
 					{
 						if (args.Content != null)
 						{
-							string page = args.Content.GetType().Name.ToString();
+							string page = args.Content.GetType().Name;
 
 							Instance._client.ExitPage(BackingStore.CurrentPageName);
 							Instance._client.EnterPage(page);

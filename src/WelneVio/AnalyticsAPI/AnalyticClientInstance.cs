@@ -13,34 +13,34 @@ namespace WelneVio
     /// The per-key bridge between <see cref="AnalyticClient"/> and the pipeline of <see cref="AnalyticsClient"/>,
     /// which reports every call to all registered keys.
     /// </summary>
-    internal sealed class WelneVioReactNativeModule
+    internal sealed class AnalyticClientInstance
     {
-        private static readonly ConcurrentDictionary<string, WelneVioReactNativeModule> Instances = new ConcurrentDictionary<string, WelneVioReactNativeModule>();
-        private static readonly WelneVioReactNativeModule Unregistered = new WelneVioReactNativeModule();
+        private static readonly ConcurrentDictionary<string, AnalyticClientInstance> Instances = new ConcurrentDictionary<string, AnalyticClientInstance>();
+        private static readonly AnalyticClientInstance Unregistered = new AnalyticClientInstance();
         private static readonly object StartLock = new object();
         private static bool _isStarted;
 
-        private WelneVioReactNativeModule()
+        private AnalyticClientInstance()
         {
         }
 
         /// <summary>
         /// One instance per registered API key.
         /// </summary>
-        internal static IDictionary<string, WelneVioReactNativeModule> InstancesByKey
+        internal static IDictionary<string, AnalyticClientInstance> InstancesByKey
         {
             get { return Instances; }
         }
 
-        internal static WelneVioReactNativeModule RegisterKey(string apiKey)
+        internal static AnalyticClientInstance RegisterKey(string apiKey)
         {
-            return Instances.GetOrAdd(apiKey, key => new WelneVioReactNativeModule());
+            return Instances.GetOrAdd(apiKey, key => new AnalyticClientInstance());
         }
 
         /// <summary>
         /// The instance that calls go through: the first registered one, or one that reports nothing before any key is registered.
         /// </summary>
-        internal static WelneVioReactNativeModule GetActiveMktInstance()
+        internal static AnalyticClientInstance GetActiveInstance()
         {
             return Instances.Values.FirstOrDefault() ?? Unregistered;
         }
@@ -51,7 +51,7 @@ namespace WelneVio
         internal static void AppDomainUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
             var record = LastChanceExceptionLogger.LogLastChanceException("AppDomainUnhandledException", e.ExceptionObject as Exception);
-            GetActiveMktInstance().LogLastChanceException(record);
+            GetActiveInstance().LogLastChanceException(record);
         }
 
         /// <summary>
