@@ -5,9 +5,6 @@ using System.Threading.Tasks;
 using WelneVio.Clients.Instance;
 using WelneVio.Internals;
 
-#if DEBUG
-
-#endif
 namespace WelneVio.Clients.Composite
 {
     /// <summary>

@@ -14,8 +14,6 @@ namespace WelneVio.Clients.Composite
 
     internal sealed partial class CompositeClient : IClient, ILoggingApi, ISessionApi, ICommerceApi, IAsyncClient, IAsyncLoggingApi, IAsyncSessionApi, IAsyncCommerceApi
     {
-        // logging api
-
         // session api
 
         public async void EnterPage(string page)
