@@ -1,5 +1,7 @@
 using System;
 using System.Net;
+using System.Threading;
+using System.Threading.Tasks;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.Networking.NetworkManagerImpl;
 using WelneVio.Internals.Networking.NetworkSenderImpl;
@@ -66,6 +68,23 @@ namespace WelneVio.Tests
             Assert.True(message.IsPoisoned);
             Assert.Equal(0, retries.Count);
             Assert.False(message.CheckCanSend(long.MaxValue));
+        }
+
+        [Fact]
+        public void ACancelledSend_GoesBackToTheRetryQueueOnceAttempted_ElseToTheOutboundQueue()
+        {
+            var outbound = QueueFactory.GetBuffer<OutboundMessage>();
+            var retries = QueueFactory.GetPriorityQueue<OutboundMessage, int>(10);
+            var manager = new WinRTNetworkManager(retries, outbound, NetworkSenderFactory.GetNetworkSender());
+            var attempted = OptOutMessage("http://127.0.0.1/api/v2/user/optout");
+            attempted.AttemptFailed();
+
+            manager.HandleCompletedTask(Task.FromCanceled<ApiResponse>(new CancellationToken(true)), attempted);
+            manager.HandleCompletedTask(Task.FromCanceled<ApiResponse>(new CancellationToken(true)), OptOutMessage("http://127.0.0.1/api/v2/user/optout"));
+
+            Assert.Same(attempted, retries.Peek());
+            Assert.Equal(1, retries.Count);
+            Assert.Equal(1, outbound.Size);
         }
     }
 }

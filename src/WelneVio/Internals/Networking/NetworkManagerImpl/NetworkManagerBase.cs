@@ -29,6 +29,11 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
 
         protected ReaderWriterLockSlim IsProcessingLock = new ReaderWriterLockSlim(LockRecursionPolicy.NoRecursion);
 
+        /// <summary>
+        /// Makes the check and the start one step, so two callers can't both start
+        /// </summary>
+        private readonly object _startLock = new object();
+
         internal abstract void StartInternal();
 
         internal abstract void SuspendInternal();
@@ -163,11 +168,14 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
             try
             {
                 CheckConnectivity();
-                if (IsConnectionAvailable && !IsRunning)
+                lock (_startLock)
                 {
-                    CancellationTokenSource = new CancellationTokenSource();
-                    IsRunning = true;
-                    StartInternal();
+                    if (IsConnectionAvailable && !IsRunning)
+                    {
+                        CancellationTokenSource = new CancellationTokenSource();
+                        IsRunning = true;
+                        StartInternal();
+                    }
                 }
             }
             catch (Exception ex)
@@ -283,6 +291,7 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
                     MessageQueue.Enqueue(message);
                     return;
                 }
+                return;
             }
             
             // handle scenario where we get an aggregate exception (probably wouldn't ever get here)
