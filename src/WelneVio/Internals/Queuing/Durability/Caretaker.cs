@@ -127,11 +127,11 @@ namespace WelneVio.Internals.Queuing.Durability
                     count++;
                 }
             }
-            catch (AggregateException e)
+            catch (Exception e)
             {
                 LoggingManager.Instance.LogError(
                     string.Format("Error flushing buffer contents to disk at location {0}/{1}", Folder,
-                        File), e.Flatten());
+                        File), e);
             }
         }
 
@@ -166,11 +166,11 @@ namespace WelneVio.Internals.Queuing.Durability
 
                 await ClearFiles();
             }
-            catch (AggregateException e)
+            catch (Exception e)
             {
                 LoggingManager.Instance.LogError(
                     string.Format("Error restoring buffer contents from disk at location {0}/{1}", Folder,
-                        File), e.Flatten());
+                        File), e);
             }
             finally
             {

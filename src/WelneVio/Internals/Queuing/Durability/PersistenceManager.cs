@@ -72,6 +72,7 @@ namespace WelneVio.Internals.Queuing.Durability
 
         private bool _isPersisting;
         private readonly ReaderWriterLockSlim _isPersistingLock = new ReaderWriterLockSlim();
+        private readonly object _persistLock = new object(); // makes the check and the set one step
         public bool IsPersisting
         {
             get
@@ -134,13 +135,16 @@ namespace WelneVio.Internals.Queuing.Durability
                 
         public async Task PersistQueues()
         {
-            if (IsPersisting)
-                return;
+            lock (_persistLock)
+            {
+                if (IsPersisting)
+                    return;
+
+                IsPersisting = true;
+            }
 
             try
             {
-                IsPersisting = true;
-
                 // Get a snapshot of all of the queues in the caretaker list - persist them at the same time on separate threads
                 var persistTasks = new List<Task>();
                 foreach (var entry in Caretakers)
