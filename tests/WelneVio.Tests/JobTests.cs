@@ -98,6 +98,10 @@ namespace WelneVio.Tests
         {
         }
 
+        private class StartPage
+        {
+        }
+
         [Fact]
         public void Pages_AndANavigationFrame_DeliverPageEnterAndExit_AndANullPageOrEventIsDropped()
         {
@@ -109,13 +113,15 @@ namespace WelneVio.Tests
             AnalyticClient.SessionEvent(page);
             Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == page && Str(m, "PageName") == page, 2).Count);
             AnalyticClient.ExitPage(page);
-            var frame = new Frame();
+            var frame = new Frame { Content = new StartPage() };
             AnalyticClient.RegisterNavigationFrame(frame);
             frame.Navigate(typeof(SettingsPage));
 
             Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageEnter" && Str(m, "PageName") == page, 2).Count);
             Assert.NotEmpty(_service.WaitFor(start, Event, m => Str(m, "Event") == "PageExit" && Str(m, "PageName") == page, 2));
             Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageEnter" && Str(m, "PageName") == "SettingsPage", 2).Count);
+            Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageEnter" && Str(m, "PageName") == "StartPage", 2).Count);
+            Assert.Equal(2, _service.WaitFor(start, Event, m => Str(m, "Event") == "PageExit" && Str(m, "PageName") == "StartPage", 2).Count);
             Assert.Empty(_service.Since(start, Event, m => Str(m, "Event") == null || Str(m, "Event") == "PageEnter" && Str(m, "PageName") == null));
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using WelneVio.Clients.Composite;
@@ -7,9 +8,14 @@ using WelneVio.Internals.DataProviders;
 using WelneVio.Internals.DataProviders.WindowsStoreImpl;
 using WelneVio.Internals.DataProviders.UserPropertiesImpl;
 using WelneVio.Internals.InternalErrorLogging;
+using WelneVio.Internals.Networking;
+using WelneVio.Internals.OptOut;
+using WelneVio.Internals.Queuing;
+using WelneVio.Models;
 using WelneVio.Internals.Storage;
 using WelneVio.Models.Common;
 using Windows.ApplicationModel.Store;
+using Windows.Foundation.Collections;
 using Xunit;
 
 namespace WelneVio.Tests
@@ -74,6 +80,50 @@ namespace WelneVio.Tests
 
             await composite.DebugAsync("no queue to take it");
             await composite.PageViewAsync("NoQueuePage");
+        }
+
+        [Fact]
+        public async Task AnInfoMessage_GoesOnlyToSubscribedStreams_AndAPropertySetMayHoldANull()
+        {
+            var queue = QueueFactory.GetBuffer<OutboundMessage>();
+            var composite = new CompositeClient(SdkFixture.Keys, queue, DataProviders.Instance);
+            composite.ReportingStreams[0].ChangeOptOutPreferences(true);
+            queue.DequeueAll();
+
+            await composite.InfoAsync("info", new InvalidOperationException("disk full"));
+            await composite.TraceAsync("trace", new PropertySet { { "screen", "home" }, { "note", null } });
+
+            var logs = queue.DequeueAll().Select(x => (NewLogMessage)x.Payload).ToArray();
+            Assert.Equal(new[] { "key-b" }, logs.Where(x => x.Message == "info").Select(x => x.ApiKey));
+            Assert.All(logs.Where(x => x.Message == "trace"), x => Assert.Null(x.State["note"]));
+            Assert.Equal(2, logs.Count(x => x.Message == "trace"));
+        }
+
+        private sealed class SlowPreferencesFile : IFileStore<OptOutPreferences>
+        {
+            public readonly TaskCompletionSource<OptOutPreferences> Read = new TaskCompletionSource<OptOutPreferences>();
+            public OptOutPreferences Written;
+
+            public Task<bool> FileExists(string folder, string file) { return Task.FromResult(true); }
+            public Task<OptOutPreferences> ReadFromFile(string folder, string file) { return Read.Task; }
+            public Task WriteToFile(string folder, string file, OptOutPreferences data) { Written = data; return Task.CompletedTask; }
+            public Task DeleteFile(string folder, string file) { return Task.CompletedTask; }
+            public Task ClearDirectory(string folder) { return Task.CompletedTask; }
+        }
+
+        [Fact]
+        public async Task AnOptOutSetWhileThePreferencesAreRead_IsKept()
+        {
+            var file = new SlowPreferencesFile();
+            var service = new MobileOptOutService(file);
+
+            var loading = service.IsOptedOut();
+            service.SetOptOut(true);
+            file.Read.SetResult(OptOutPreferences.Default);
+
+            Assert.True(await loading);
+            Assert.True(await service.IsOptedOut());
+            Assert.True(file.Written.OptOut);
         }
 
         [Fact]

@@ -727,7 +727,7 @@ namespace WelneVio
 
 				if (frame.Content != null)
 				{
-					Instance._client.EnterPage(frame.Content.GetType().ToString());
+					Instance._client.EnterPage(frame.Content.GetType().Name);
 				}
 
 				frame.Navigated += delegate (object sender, Windows.UI.Xaml.Navigation.NavigationEventArgs args)

@@ -14,7 +14,7 @@ namespace WelneVio.Internals
         {
             if(ps == null) return null;
 
-            return ps.ToDictionary(x => x.Key, x => x.Value.ToString());
+            return ps.ToDictionary(x => x.Key, x => x.Value == null ? null : x.Value.ToString());
         }
     }
 }

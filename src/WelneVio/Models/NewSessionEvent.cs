@@ -51,7 +51,7 @@ namespace WelneVio.Models
             CreateMetaDataIfDoesNotExist(sessionEvent);
             foreach (var item in values)
             {
-                sessionEvent.MetaData.Add(item);
+                sessionEvent.MetaData[item.Key] = item.Value;
             }
         }
 
@@ -66,7 +66,7 @@ namespace WelneVio.Models
             CreateParametersIfDoesNotExist(sessionEvent);
             foreach(var item in values)
             {
-                sessionEvent.Parameters.Add(item);
+                sessionEvent.Parameters[item.Key] = item.Value;
             }
         }
 

@@ -263,7 +263,8 @@ namespace WelneVio.Clients.Composite
         /// <param name="skuPrice">The price of the SKU (optional).</param>
         public void StartPurchase(string skuId, string skuType, string skuPrice = null)
         {
-            StartPurchaseAsync(skuId, skuType, skuPrice);
+            try { StartPurchaseAsync(skuId, skuType, skuPrice).Wait(); }
+            catch (AggregateException ax) { HandleAggregateException("StartPurchase", ax); }
         }
 
         /// <summary>
@@ -293,7 +294,8 @@ namespace WelneVio.Clients.Composite
         /// <param name="skuPrice">The price of the SKU (optional).</param>
         public void FinalizePurchase(string skuId, String skuType, string skuPrice = null)
         {
-            FinalizePurchaseAsync(skuId, skuType, skuPrice);
+            try { FinalizePurchaseAsync(skuId, skuType, skuPrice).Wait(); }
+            catch (AggregateException ax) { HandleAggregateException("FinalizePurchase", ax); }
         }
 
         /// <summary>
@@ -303,7 +305,8 @@ namespace WelneVio.Clients.Composite
         /// <param name="skuType">Type of the sku.</param>
         public void CancelPurchase(string skuId, String skuType)
         {
-            CancelPurchaseAsync(skuId, skuType);
+            try { CancelPurchaseAsync(skuId, skuType).Wait(); }
+            catch (AggregateException ax) { HandleAggregateException("CancelPurchase", ax); }
         }
 
         /// <summary>

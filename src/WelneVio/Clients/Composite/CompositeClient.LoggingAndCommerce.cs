@@ -260,7 +260,7 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task InfoAsync(string message, Exception exception)
         {
-            var tasks = ReportingStreams
+            var tasks = ReportingStreams.Where(x => x.Subscribed)
                 .AsParallelTasks(x => x.Info(message, exception));
 
             try { await tasks; }
@@ -276,7 +276,7 @@ namespace WelneVio.Clients.Composite
         /// <returns>A task that represents the operation.</returns>
         public async Task InfoAsync(string message, Exception exception, IDictionary<string, string> state)
         {            
-            var tasks = ReportingStreams
+            var tasks = ReportingStreams.Where(x => x.Subscribed)
                 .AsParallelTasks(x => x.Info(message, exception, state));
 
             try { await tasks; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using WelneVio.Clients.Instance;
 using WelneVio.Internals;
@@ -72,7 +73,7 @@ namespace WelneVio.Clients.Composite
         {
             try
             {
-                await this.ReportingStreams.AsParallelTasks(x => x.Info(message, state));
+                await this.ReportingStreams.Where(x => x.Subscribed).AsParallelTasks(x => x.Info(message, state));
             }
             catch (AggregateException ex)
             {

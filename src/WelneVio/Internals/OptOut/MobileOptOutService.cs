@@ -59,16 +59,19 @@ namespace WelneVio.Internals.OptOut
 
         public void SetOptOut(bool isOptOut)
         {
-            if (_cachedPreferences == null)
+            lock (_preferencesLock)
             {
-                _cachedPreferences = OptOutPreferences.Default;
+                if (_cachedPreferences == null)
+                {
+                    _cachedPreferences = OptOutPreferences.Default;
+                }
+
+                _isLoaded = true;
+
+                _cachedPreferences.OptOut = isOptOut;
+                // For the moment Opting out also causes Unsubscribing
+                _cachedPreferences.Unsubscribed = isOptOut;
             }
-
-            _isLoaded = true;
-
-            _cachedPreferences.OptOut = isOptOut;
-            // For the moment Opting out also causes Unsubscribing
-            _cachedPreferences.Unsubscribed = isOptOut;
 
             // We save the info asynchronously without return value (like a fire an forget)
             SavePreferences(_cachedPreferences);
@@ -92,8 +95,14 @@ namespace WelneVio.Internals.OptOut
                     }
                     else
                     {
-                        _isLoaded = true;
-                        _cachedPreferences = prefs;
+                        lock (_preferencesLock)
+                        {
+                            // a preference set while the file was read is newer than the file
+                            if (_isLoaded)
+                                return;
+                            _isLoaded = true;
+                            _cachedPreferences = prefs;
+                        }
                     }
 
                 }
@@ -112,10 +121,15 @@ namespace WelneVio.Internals.OptOut
 
         void CreateDefaultPreferences()
         {
-            var prefs = OptOutPreferences.Default;
-            SavePreferences(prefs);
-            _isLoaded = true;
-            _cachedPreferences = prefs;
+            lock (_preferencesLock)
+            {
+                if (_isLoaded)
+                    return;
+                var prefs = OptOutPreferences.Default;
+                SavePreferences(prefs);
+                _isLoaded = true;
+                _cachedPreferences = prefs;
+            }
         }
 
         /// <summary>
@@ -139,6 +153,7 @@ namespace WelneVio.Internals.OptOut
         private readonly IFileStore<OptOutPreferences> _optOutFileStore;        
         bool _isLoaded;
         OptOutPreferences _cachedPreferences;
+        readonly object _preferencesLock = new object();
 
         #endregion
     }
